@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+
+namespace Quaderex
+{
+	/// <summary>
+	/// This event notifies that the user has closed a panoramic viewer.
+	/// </summary>
+	/// <seealso cref="OrbitEvent" </seealso>
+	public class ClosePanoramaViewerEvent : OrbitEvent
+	{ 
+		private string eventName;
+		private object eventValue;
+		private Dictionary<string, object> eventObject;
+
+		/// <summary>
+		/// Returns true if the eventName matches to this event.
+		/// </summary>
+		/// <param name="eventName"> The name of the event </param>
+		/// <returns> Returns true if the event name is panoramaClosedViewer </returns>
+		internal static bool accepts(string eventName)
+		{
+			if (eventName == "panoramaClosedViewer")
+			{
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Creates an event object
+		/// </summary>
+		/// <param name="eventName"> The name of the event </param>
+		/// <param name="eventValue"> The value of the event </param>
+		internal ClosePanoramaViewerEvent(string eventName, object eventValue)
+		{
+			this.eventName = eventName;
+			this.eventValue = eventValue;
+			List<object> parameters = (List<object>) eventValue;
+			eventObject = (Dictionary<string, object>) parameters[0];
+		}
+
+		/// <returns> Returns the identifier of the viewer.
+		/// </returns>
+		public string GetViewerId()
+		{
+			return (string) eventObject["viewerId"];
+		}
+	}
+
+}

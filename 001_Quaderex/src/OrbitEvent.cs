@@ -1,0 +1,12 @@
+namespace Quaderex
+{
+	/// <summary>
+	/// Base class of all events dispatched by the web client.
+	/// </summary>
+	public abstract class OrbitEvent
+	{
+		public OrbitEvent()
+		{
+		}
+	}
+}
