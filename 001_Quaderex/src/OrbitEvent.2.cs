@@ -27,7 +27,7 @@ namespace Quaderex {
     ///            });
     /// </example>
     /// </summary>
-    public class OrbitEvent {
+    public partial class OrbitEvent {
         /// <summary>
         /// The internal constructor means that only this assembly can create or derive event types.
         /// Each subclass keeps its own raw eventName and eventValue. The static accepts method is

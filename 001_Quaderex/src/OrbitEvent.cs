@@ -3,10 +3,7 @@ namespace Quaderex
 	/// <summary>
 	/// Base class of all events dispatched by the web client.
 	/// </summary>
-	public abstract class OrbitEvent
+	public abstract partial class OrbitEvent
 	{
-		public OrbitEvent()
-		{
-		}
 	}
 }
