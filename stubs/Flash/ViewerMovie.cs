@@ -177,7 +177,7 @@ namespace AxShockwaveFlashObjects
                     {
                         double[] path = Numbers(coverage.GetAttribute("path"));
                         bool hit = Enumerable.Range(0, path.Length / 3).Any(i => InBox(path[3 * i], path[3 * i + 1], a.Skip(1).ToList()));
-                        if (((IList)a[0]).Contains(coverage.GetAttribute("label")) && hit)
+                        if ((a[0] == null || ((IList)a[0]).Contains(coverage.GetAttribute("label"))) && hit)
                             coverages.Add(new Dictionary<string, object> { { "labelName", coverage.GetAttribute("label") }, { "path", new List<object> { coverage.GetAttribute("path") } } });
                     }
                     Raise("panoramaSearchCoveragesSuccess", new Dictionary<string, object> { { "requestId", (double)requestId }, { "list", coverages } });
@@ -433,10 +433,12 @@ namespace AxShockwaveFlashObjects
             List<object> coordinates = points.Select(p => (object)new Dictionary<string, object> { { "x", p[0] }, { "y", p[1] }, { "z", p[2] } }).ToList();
             Dictionary<string, object> properties = new Dictionary<string, object>
             {
-                { "coordinate", coordinates.Last() }, { "coordinates", coordinates },
+                { "coordinates", coordinates },
                 { "lengthXY", lengthXY }, { "lengthXYZ", lengthXYZ }, { "length", lengthXYZ },
                 { "height", points.Last()[2] - points[0][2] },
             };
+            if (mode.Contains("Point"))
+                properties["coordinate"] = coordinates.Last();
             if (mode.Contains("Area") && points.Length > 2)
             {
                 // Half the length of the summed cross products: the plain and the true area.

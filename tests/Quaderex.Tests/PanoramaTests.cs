@@ -147,7 +147,7 @@ namespace Quaderex.Tests
             Assert.Equal(6.0, completed.GetAreaXY(), 6);
             Assert.Equal(Math.Sqrt(72), completed.GetAreaXYZ(), 6);
             Assert.Equal(3.0f, completed.GetHeight());
-            Assert.Equal(4.0, completed.GetCoordinate().x);
+            Assert.Null(completed.GetCoordinate());
             Assert.Equal(3, completed.GetCoordinates().Count);
             Assert.Equal(-1.0, completed.GetErrorXY());
         }
