@@ -224,7 +224,7 @@ namespace BririTix
 
             if (QuaderexPanoControl != null && !avoidQuaderexOne)
             {
-                return QuaderexPanoControl.QuaderexCRS; //From Quaderex
+                return QuaderexPanoControl.OrbitCRS; //From Quaderex
             }
 
             return null;
@@ -418,7 +418,7 @@ namespace BririTix
             {
                 Logger.Debug("QuaderexPanoControl available to check against it");
                 //This check should occur even when active is false because it is the Framework who is managing this 
-                quaderexBeingUsed = QuaderexPanoControl.quaderexReady && QuaderexPanoControl.publicationLoaded;
+                quaderexBeingUsed = QuaderexPanoControl.orbitReady && QuaderexPanoControl.publicationLoaded;
             }
             else
             {
@@ -571,7 +571,7 @@ namespace BririTix
                 {
                     // The viewer layer is removed by the name stored when it was overlaid, not by
                     // the layer's current name.
-                    QuaderexPanoControl.QuaderexWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
+                    QuaderexPanoControl.OrbitWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
                     dicPanoLayers.Remove(fLayer);
                     // The COM reference is released only after the key has been removed from the
                     // dictionary.
@@ -608,7 +608,7 @@ namespace BririTix
                     {
                         // The old entry is removed under its stored name before the layer is
                         // overlaid again under its current name.
-                        QuaderexPanoControl.QuaderexWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
+                        QuaderexPanoControl.OrbitWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
 
                         AddLayer2PanoUI.OverlayPanorama(fLayer.Name);
                     }
@@ -778,7 +778,7 @@ namespace BririTix
 
                 foreach (ILayer fLayer in fLayers)
                 {
-                    QuaderexPanoControl.QuaderexWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
+                    QuaderexPanoControl.OrbitWebClient.RemoveLayer(dicPanoLayers[fLayer].Name);
 
                     AddLayer2PanoUI.OverlayPanorama(fLayer.Name);
                 }

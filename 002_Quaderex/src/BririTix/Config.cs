@@ -3,8 +3,6 @@ using System.IO;
 using System.Configuration;
 using BririTix;
 using System.Windows.Forms;
-using ArcGISCommon;
-using ArcGISCommon.OrbitPanoControl;
 using Quaderex;
 
 namespace BririTix
@@ -34,8 +32,8 @@ namespace BririTix
             {
                 try
                 {
-                    string label = OrbitWebClient.GetPanorama().FindProjectLabelForPhoto(photo);
-                    string color = OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
+                    string label = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().FindProjectLabelForPhoto(photo);
+                    string color = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
                     // The colour text is split on '.' and read from the end as B, G, R. For
                     // example, "10.20.30" gives R=10, G=20, B=30, and any extra leading parts are
                     // ignored. Fewer than three parts, or a part above 255, throws and falls to
@@ -60,7 +58,7 @@ namespace BririTix
                     // The "lijn" category takes its label from labelcoverage instead of looking it
                     // up from the photo.
                     string label = labelcoverage;
-                    string color = OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
+                    string color = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
                     string[] colors = color.Split(".".ToCharArray());
                     fovB = Convert.ToByte(colors[colors.Length - 1]);
                     fovG = Convert.ToByte(colors[colors.Length - 2]);
@@ -78,8 +76,8 @@ namespace BririTix
             {
                 try
                 {
-                    string label = OrbitWebClient.GetPanorama().FindProjectLabelForPhoto(photo);
-                    string color = OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
+                    string label = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().FindProjectLabelForPhoto(photo);
+                    string color = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
                     string[] colors = color.Split(".".ToCharArray());
                     fovB = Convert.ToByte(colors[colors.Length - 1]);
                     fovG = Convert.ToByte(colors[colors.Length - 2]);
@@ -97,25 +95,25 @@ namespace BririTix
             {
                 try
                 {
-                    string[] labels = OrbitWebClient.GetPanorama().GetProjectLabels();
+                    string[] labels = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabels();
                     // Starts from the first label, and an empty label list throws into the
                     // fallback. The loop then keeps the last label whose use flag is true. A
                     // failed lookup for one label only skips that label.
-                    string label = OrbitWebClient.GetPanorama().GetProjectLabels()[0];
+                    string label = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabels()[0];
                     for (int i = 0; i < labels.Length; i++)
                     {
                         try
                         {
-                            if (OrbitWebClient.GetPanorama().GetProjectLabelUse(OrbitWebClient.GetPanorama().GetProjectLabels()[i]))
+                            if (ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelUse(ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabels()[i]))
                             {
-                                label = OrbitWebClient.GetPanorama().GetProjectLabels()[i];
+                                label = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabels()[i];
                             }
                         }
                         catch (Exception)
                         {
                         }
                     }
-                    string color = OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
+                    string color = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelColor(label);
                     string[] colors = color.Split(".".ToCharArray());
                     fovB = Convert.ToByte(colors[colors.Length - 1]);
                     fovG = Convert.ToByte(colors[colors.Length - 2]);
@@ -170,9 +168,9 @@ namespace BririTix
             // folder.
             string dir = System.Environment.GetEnvironmentVariable("temp");
             string config_dll = Path.Combine(dir, "Orbit.ArcGIS.dll.config");
-            File.WriteAllBytes(config_dll, Quaderex.Properties.Resources.Orbit_ArcGIS_dll);
+            File.WriteAllBytes(config_dll, Quaderex.Properties.Resources.Quaderex_ArcGIS_dll);
             string module_dll = Path.Combine(dir, "Orbit.ArcGIS.dll");
-            File.WriteAllBytes(module_dll, Quaderex.Properties.Resources.Orbit_ArcGIS);
+            File.WriteAllBytes(module_dll, Quaderex.Properties.Resources.Quaderex_ArcGIS);
             Configuration oldConfig = ConfigurationManager.OpenExeConfiguration(module_dll);
             if (oldConfig != null)
             {
@@ -260,7 +258,7 @@ namespace BririTix
             // through the module path.
             if (!File.Exists(targetConfigFile) || force)
             {
-                File.WriteAllBytes(targetConfigFile, Quaderex.Properties.Resources.Orbit_ArcGIS);
+                File.WriteAllBytes(targetConfigFile, Quaderex.Properties.Resources.Quaderex_ArcGIS);
             }
 
 
@@ -268,7 +266,7 @@ namespace BririTix
             targetConfigFile = Path.Combine(configFolder, "Orbit.ArcGIS.dll.config");
             if (!File.Exists(targetConfigFile) || force)
             {
-                File.WriteAllBytes(targetConfigFile, Quaderex.Properties.Resources.Orbit_ArcGIS_dll);
+                File.WriteAllBytes(targetConfigFile, Quaderex.Properties.Resources.Quaderex_ArcGIS_dll);
             }
 
             Logger.Info("Config CheckConfig End");
@@ -283,7 +281,7 @@ namespace BririTix
                 // only when the file is not already there.
                 string configFolder = Application.StartupPath;
 
-                string file = configFolder + "\\webclient_api.swf";
+                string file = configFolder + "\\WebClient_api.swf";
 
                 FileInfo fi = new FileInfo(file);
 

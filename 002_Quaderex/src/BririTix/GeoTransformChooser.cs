@@ -22,13 +22,13 @@ namespace BririTix
         /// </summary>
         internal static void SelectGeoTrans()
         {
-            if (ArcGISCommon.OrbitPanoControl == null)
+            if (ArcGISCommon.QuaderexPanoControl == null)
                 return;
-            if (ArcGISCommon.OrbitPanoControl.OrbitCRS == null)
+            if (ArcGISCommon.QuaderexPanoControl.OrbitCRS == null)
                 return;
             try
             {
-                var fromSR = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+                var fromSR = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                 var toSR = ArcGISCommon.GetArcMapSpatialReference(true);
                 if (toSR == null)
                     return;

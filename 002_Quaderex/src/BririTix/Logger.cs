@@ -37,7 +37,7 @@ namespace BririTix
             Logger.isWarnEnabled = log.IsWarnEnabled;
 
             // Load logger settings
-            UpdateLogger(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Quaderex\Quaderex for ArcGIS\log4net.config"));
+            UpdateLogger(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Orbit\Orbit for ArcGIS\log4net.config"));
         }
 
         // Update Logger Configuration

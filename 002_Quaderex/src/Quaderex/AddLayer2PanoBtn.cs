@@ -26,7 +26,7 @@ namespace Quaderex
             if (BririTix.ArcGISCommon.CheckPanoramaViability())
             {
                 // Ensure that a panorama is opened.
-                if (BririTix.ArcGISCommon.QuaderexPanoControl.QuaderexWebClient.GetPanorama().GetViewerIds().Length > 0)
+                if (BririTix.ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length > 0)
                 {
                     AddLayer2PanoUI addLayer2Pano = new AddLayer2PanoUI();
 

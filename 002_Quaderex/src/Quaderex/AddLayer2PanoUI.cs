@@ -260,7 +260,7 @@ namespace Quaderex
             // A layer with no features is not overlaid; only an error is logged.
             if (countFeat > 0)
             {
-                string srs = ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS();
+                string srs = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS();
 
                 //check that pano layer has a spatial reference
                 IFeature feat = null;
@@ -312,7 +312,7 @@ namespace Quaderex
 
                     LegendParameters lp = GetSymbol(layer, out PanoLayerInfo layerInfo);
 
-                    OrbitWebClient client = ArcGISCommon.OrbitPanoControl.OrbitWebClient;
+                    OrbitWebClient client = ArcGISCommon.QuaderexPanoControl.OrbitWebClient;
                     // Removing first means overlaying the same name again replaces the earlier
                     // overlay in the viewers instead of adding a second copy.
                     client.RemoveLayer(selectedLayer);
@@ -378,7 +378,7 @@ namespace Quaderex
             // least one feature was found.
             int featCount = 1;
 
-            ISpatialReference orbitSR = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+            ISpatialReference orbitSR = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
             //looping through all selected features
             while ((feat = featCursor.NextFeature()) != null)
             {
@@ -546,11 +546,11 @@ namespace Quaderex
             // The array is sized from one call to GetViewerIds and filled from a second. Both
             // calls must return the same viewers or the indexes will not match. Only X and Y are
             // copied, so the multipoint carries no Z.
-            wksPointArray = new WKSPoint[ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length];
+            wksPointArray = new WKSPoint[ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length];
             int index = 0;
-            foreach (string id in ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewerIds())
+            foreach (string id in ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds())
             {
-                Coordinate location = ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewer(id).GetPhoto().Location;
+                Coordinate location = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewer(id).GetPhoto().Location;
                 var wksPoint = new WKSPoint();
                 wksPoint.X = location.x;
                 wksPoint.Y = location.y;
@@ -564,9 +564,9 @@ namespace Quaderex
             ISpatialReference arcmapSR = ArcGISCommon.GetArcMapSpatialReference(false);
             // Same reference comparison as in SelectFeaturesByBuffer. The points are projected to
             // the Orbit coordinate system unless ArcMap returns that very object.
-            if (ArcGISCommon.OrbitPanoControl.OrbitCRS != arcmapSR)
+            if (ArcGISCommon.QuaderexPanoControl.OrbitCRS != arcmapSR)
             {
-                multiPoint.Project(ArcGISCommon.OrbitPanoControl.OrbitCRS);
+                multiPoint.Project(ArcGISCommon.QuaderexPanoControl.OrbitCRS);
             }
 
             return multiPoint;

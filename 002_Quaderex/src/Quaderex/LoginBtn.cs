@@ -27,13 +27,13 @@ namespace Quaderex
         {
             UID uid = new UIDClass();
 
-            uid.Value = "Orbit_GeoSpatial_Technologies_Orbit_PanoWindow";
+            uid.Value = ThisAddIn.IDs.PanoWindow;
             IDockableWindow pDockWin = ArcMap.DockableWindowManager.GetDockableWindow(uid);
             pDockWin.Show(true);
 
-            if (ArcGISCommon.OrbitActivated)
+            if (ArcGISCommon.QuaderexActivated)
             {
-                ArcGISCommon.OrbitPanoControl.OrbitWebClient.ShowLoginPanel();
+                ArcGISCommon.QuaderexPanoControl.OrbitWebClient.ShowLoginPanel();
             }
 
             

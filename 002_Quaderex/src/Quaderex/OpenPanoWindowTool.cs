@@ -22,7 +22,7 @@ namespace Quaderex
         protected override void OnUpdate()
         {
             // Enabled only while Orbit is activated.
-            Enabled = ArcGISCommon.OrbitActivated;
+            Enabled = ArcGISCommon.QuaderexActivated;
         }
 
         protected override void OnActivate()
@@ -46,19 +46,19 @@ namespace Quaderex
         protected override void OnMouseDown(ESRI.ArcGIS.Desktop.AddIns.Tool.MouseEventArgs arg)
         {
             Logger.Info("OpenPanoWindowTool OnMouseDown Begin");
-            if (ArcGISCommon.OrbitPanoControl == null)
+            if (ArcGISCommon.QuaderexPanoControl == null)
             {
                 Logger.Info("The doclable window is sill loading");
                 System.Windows.Forms.MessageBox.Show(ArcGISCommon.ArcMapWindow, "Please wait while viewer is loading.", "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            if (!ArcGISCommon.OrbitPanoControl.orbitReady)
+            if (!ArcGISCommon.QuaderexPanoControl.orbitReady)
             {
                 Logger.Info("The panorama viewer is sill loading");
                 System.Windows.Forms.MessageBox.Show(ArcGISCommon.ArcMapWindow, "Please wait while viewer is loading.", "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            if (!ArcGISCommon.OrbitPanoControl.publicationLoaded)
+            if (!ArcGISCommon.QuaderexPanoControl.publicationLoaded)
             {
                 Logger.Info("No publication loaded");
                 System.Windows.Forms.MessageBox.Show(ArcGISCommon.ArcMapWindow, "A publication must be selected in options window.", "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -66,7 +66,7 @@ namespace Quaderex
             }
 
             UID dockwin_ID = new UIDClass();
-            dockwin_ID.Value = "Orbit_GeoSpatial_Technologies_Orbit_PanoWindow";
+            dockwin_ID.Value = ThisAddIn.IDs.PanoWindow;
             var window = ArcMap.DockableWindowManager.GetDockableWindow(dockwin_ID);
             // The dockable window is made visible before the click is processed.
             window.Show(true);
@@ -87,27 +87,27 @@ namespace Quaderex
             Logger.Debug("The user clicked at X = " + point.X.ToString(CultureInfo.InvariantCulture) + " And Y = " + point.Y.ToString(CultureInfo.InvariantCulture));
             // This compares object references, not coordinate systems, so an equivalent but
             // separate instance still goes through Project.
-            if (point.SpatialReference != ArcGISCommon.OrbitPanoControl.OrbitCRS)
+            if (point.SpatialReference != ArcGISCommon.QuaderexPanoControl.OrbitCRS)
             {
-                var crs = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+                var crs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                 // Project changes the point in place, so clickX and clickY below are in the Orbit
                 // coordinate system.
                 point.Project(crs);
             }
-            ArcGISCommon.OrbitPanoControl.clickX = point.X;
-            ArcGISCommon.OrbitPanoControl.clickY = point.Y;
+            ArcGISCommon.QuaderexPanoControl.clickX = point.X;
+            ArcGISCommon.QuaderexPanoControl.clickY = point.Y;
             try
             {
                 // A new viewer is opened when a fresh pano window was requested or none exists.
                 // Otherwise the first existing viewer loads the photo.
-                if (ArcGISCommon.NewPanoWindow || ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length == 0)
+                if (ArcGISCommon.NewPanoWindow || ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length == 0)
                 {
-                    ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().OpenViewerAtXY(point.X, point.Y, ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS(), new Options());
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().OpenViewerAtXY(point.X, point.Y, ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS(), new Options());
                 }
                 else
                 {
-                    var viewer = ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewer(ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetViewerIds()[0]);
-                    viewer.LoadPhotoAtXY(point.X, point.Y, ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS());
+                    var viewer = ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewer(ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds()[0]);
+                    viewer.LoadPhotoAtXY(point.X, point.Y, ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS());
                 }
             }
             catch (Exception ex)

@@ -55,7 +55,7 @@ namespace Quaderex
                 UID winGuid = new ESRI.ArcGIS.esriSystem.UIDClass();
                 // This id has to match the dockable window's registered add-in id, or the lookup
                 // finds no window.
-                winGuid.Value = "TorleMex_Orbit_PanoWindow";
+                winGuid.Value = ThisAddIn.IDs.PanoWindow;
                 ESRI.ArcGIS.Framework.IDockableWindow ret =  ArcMap.DockableWindowManager.GetDockableWindow(winGuid);
                 Logger.Info("PanoWindow DockableWindow Get End");
                 return ret;
@@ -102,6 +102,39 @@ namespace Quaderex
             this.timer1.Enabled = true;
             Logger.Info("PanoWindow_VisibleChanged End");
         }
+
+        /// <summary>
+        /// Once the window is shown: registers it, takes the map's coordinate system, creates the
+        /// viewer if there is none, and logs in with the stored settings once the viewer is ready.
+        /// </summary>
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            Logger.Info("PanoWindow timer1_Tick Begin");
+            if (Visible)
+            {
+                if (ArcGISCommon.QuaderexPanoControl != this)
+                {
+                    ArcGISCommon.QuaderexPanoControl = this;
+                    m_docEvents = ArcMap.Events;
+                    m_NewDocumentEventHandler = new IDocumentEvents_NewDocumentEventHandler(m_docEvents_NewDocument);
+                    m_docEvents.NewDocument += m_NewDocumentEventHandler;
+                    m_OpenDocumentEventHandler = new IDocumentEvents_OpenDocumentEventHandler(m_docEvents_OpenDocument);
+                    m_docEvents.OpenDocument += m_OpenDocumentEventHandler;
+                }
+                if (OrbitWebClient == null)
+                {
+                    OrbitCRS = ArcGISCommon.GetArcMapSpatialReference(false);
+                    PanoCRS = OrbitCRS == null ? 0 : OrbitCRS.FactoryCode;
+                    CreateViewer();
+                }
+                if (orbitReady)
+                {
+                    InitViewer(Config.GetConfigKey("serverURL"), Config.GetConfigKey("username"), Config.GetEncryptedConfigKey("password"));
+                }
+                this.timer1.Enabled = false;
+            }
+            Logger.Info("PanoWindow timer1_Tick End");
+        }
         /// <summary> 
         /// Clean up any resources being used.
         /// </summary>
@@ -135,6 +168,7 @@ namespace Quaderex
             // timer1
             // 
             this.timer1.Tick += timer1_Tick;
+            this.VisibleChanged += new System.EventHandler(this.PanoWindow_VisibleChanged);
             // 
             // PanoWindow
             // 
@@ -255,7 +289,7 @@ namespace Quaderex
                 // Settings and CRS are applied before orbitReady is set, so InitViewer never talks
                 // to a client that has not been configured. If the licence is revoked, or neither
                 // granted nor revoked, orbitReady stays false.
-                ArcGISCommon.OrbitActivated = true;
+                ArcGISCommon.QuaderexActivated = true;
                 OrbitWebClient.SetSetting("ApplyStartupParametersOnLoad", "false");
                 OrbitWebClient.SetSetting("MapVisible", "false");            
         
@@ -404,7 +438,7 @@ namespace Quaderex
             try
             {
                 ESRI.ArcGIS.esriSystem.UID tool = new ESRI.ArcGIS.esriSystem.UIDClass();
-                tool.Value = "TorleMex_Orbit_OpenPanoWindowTool";
+                tool.Value = ThisAddIn.IDs.OpenPanoWindowTool;
                 ESRI.ArcGIS.Framework.IDocument pDocEx = ArcMap.Document as ESRI.ArcGIS.Framework.IDocument;
                 ESRI.ArcGIS.Framework.ICommandItem pcommand = pDocEx.CommandBars.Find(tool, false, false);
                 // If the tool is not on any command bar, the method returns without a message and
@@ -736,7 +770,7 @@ namespace Quaderex
                 if (m_windowUI != null)
                 {
                     // The shared reference is cleared before the window is disposed.
-                    ArcGISCommon.OrbitPanoControl = null;
+                    ArcGISCommon.QuaderexPanoControl = null;
                     m_windowUI.Dispose(disposing);
                 }
                 base.Dispose(disposing);

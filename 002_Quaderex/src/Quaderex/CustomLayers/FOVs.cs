@@ -96,26 +96,26 @@ namespace Quaderex.CustomLayers
 
 
             PanoWindow panoControl = BririTix.ArcGISCommon.QuaderexPanoControl;
-            string[] viewerIDs = panoControl.QuaderexWebClient.GetPanorama().GetViewerIds();
+            string[] viewerIDs = panoControl.OrbitWebClient.GetPanorama().GetViewerIds();
             foreach (string idString in viewerIDs)
             {
                 // Viewer ids must be numeric; Convert.ToInt32 throws otherwise and Draw does not
                 // catch it. The same number selects the slots in the id arrays.
                 int id = Convert.ToInt32(idString);
 
-                PanoramaViewer viewer = panoControl.QuaderexWebClient.GetPanorama().GetViewer(idString);
+                PanoramaViewer viewer = panoControl.OrbitWebClient.GetPanorama().GetViewer(idString);
 
                 ESRI.ArcGIS.Geometry.IPoint point = new ESRI.ArcGIS.Geometry.PointClass();
                 point.X = viewer.GetPhoto().Location.x;
                 point.Y = viewer.GetPhoto().Location.y;
                 point.Z = viewer.GetPhoto().Location.z;
-                // Photo coordinates are in QuaderexCRS.
-                point.SpatialReference = BririTix.ArcGISCommon.QuaderexPanoControl.QuaderexCRS;
+                // Photo coordinates are in OrbitCRS.
+                point.SpatialReference = BririTix.ArcGISCommon.QuaderexPanoControl.OrbitCRS;
 
                 ESRI.ArcGIS.Geometry.ISpatialReference arcmapSpatialReference = BririTix.ArcGISCommon.GetArcMapSpatialReference(false);
                 // This compares references, so any other spatial reference object reprojects the
-                // point; with no map spatial reference the point stays in QuaderexCRS.
-                if (arcmapSpatialReference != null && arcmapSpatialReference != BririTix.ArcGISCommon.QuaderexPanoControl.QuaderexCRS)
+                // point; with no map spatial reference the point stays in OrbitCRS.
+                if (arcmapSpatialReference != null && arcmapSpatialReference != BririTix.ArcGISCommon.QuaderexPanoControl.OrbitCRS)
                 {
                     point.Project(arcmapSpatialReference);
                 }
@@ -422,7 +422,7 @@ namespace Quaderex.CustomLayers
             {
                 // The color is taken from Config.fovR, fovG and fovB after this call, and
                 // getConeBorderSymbol reads the same fields.
-                BririTix.Config.GetFovColor("cone", BririTix.ArcGISCommon.QuaderexPanoControl.QuaderexWebClient.GetPanorama().GetViewer(viewerID.ToString()).GetPhoto(), "");
+                BririTix.Config.GetFovColor("cone", BririTix.ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewer(viewerID.ToString()).GetPhoto(), "");
                 ESRI.ArcGIS.Display.IRgbColor color = new ESRI.ArcGIS.Display.RgbColorClass();
                 color.Blue = (int)BririTix.Config.fovB;
                 color.Green = (int)BririTix.Config.fovG;

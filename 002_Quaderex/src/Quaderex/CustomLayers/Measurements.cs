@@ -536,7 +536,7 @@ namespace Quaderex.CustomLayers
          /// </summary>
          private void ProyectGeometry()
          {
-             this.Geometry.SpatialReference = BririTix.ArcGISCommon.QuaderexPanoControl.QuaderexCRS;
+             this.Geometry.SpatialReference = BririTix.ArcGISCommon.QuaderexPanoControl.OrbitCRS;
 
              ISpatialReference arcMapSR = BririTix.ArcGISCommon.GetArcMapSpatialReference(false);
 

@@ -100,12 +100,12 @@ namespace Quaderex.CustomLayers
                 Logger.Debug("Map extent changed!");
                 if (dblMapScale <= 501)
                 {
-                    ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents +=
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents +=
                         SearchPhotoPositions;
                 }
                 else if (dblMapScale > 501 && dblMapScale <= 50001)
                 {
-                    ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents +=
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents +=
                         SearchCoverages;
                 }
                 minX = m_Envelope.XMin;
@@ -113,7 +113,7 @@ namespace Quaderex.CustomLayers
                 maxX = m_Envelope.XMax;
                 maxY = m_Envelope.YMax;
 
-                ISpatialReference oSrs = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+                ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                 ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
 
                 if (oSrs != arcSrs)
@@ -121,16 +121,16 @@ namespace Quaderex.CustomLayers
                     m_Envelope.Project(oSrs);
                 }
 
-                ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS();
+                ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS();
 
                 if (dblMapScale <= 501)
-                    ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositions(
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositions(
                         m_Envelope.XMin, m_Envelope.YMin, m_Envelope.XMax, m_Envelope.YMax,
-                        ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS());
+                        ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS());
                 else if (dblMapScale > 501 && dblMapScale <= 50001)
-                    ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchCoverages(
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchCoverages(
                         null, m_Envelope.XMin, m_Envelope.YMin, m_Envelope.XMax, m_Envelope.YMax,
-                        ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetCRS());
+                        ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS());
 
 
             }
@@ -323,11 +323,11 @@ namespace Quaderex.CustomLayers
 
                     Logger.Debug("Number of positions to draw: " + l.Count);
 
-                    ISpatialReference oSrs = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+                    ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                     ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
                     foreach (PanoramaCoverage photolijst in l) // Loop through List with foreach
                     {
-                        if ((ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelUse(photolijst.LabelName)))
+                        if ((ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelUse(photolijst.LabelName)))
                         {
                             Logger.Debug("Coverage: " + photolijst.Paths);
                             foreach (List<Coordinate> l2 in photolijst.Paths)
@@ -373,7 +373,7 @@ namespace Quaderex.CustomLayers
             }
             finally
             {
-                ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents -= SearchCoverages;
+                ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents -= SearchCoverages;
             }
 
             Logger.Info("SearchCoverages End");
@@ -409,7 +409,7 @@ namespace Quaderex.CustomLayers
 
                     Logger.Debug("Number of positions to draw: " + l.Count);
 
-                    ISpatialReference oSrs = ArcGISCommon.OrbitPanoControl.OrbitCRS;
+                    ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                     ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
 
                     foreach (PanoramaPhoto photolijst in l) // Loop through List with foreach
@@ -448,7 +448,7 @@ namespace Quaderex.CustomLayers
             }
             finally
             {
-                ArcGISCommon.OrbitPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents -= SearchPhotoPositions;
+                ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents -= SearchPhotoPositions;
             }
 
             Logger.Info("SearchPhotoPositions End");

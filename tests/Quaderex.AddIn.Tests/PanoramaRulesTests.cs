@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using BririTix;
+using Xunit;
+
+namespace Quaderex.AddIn.Tests
+{
+    public class PanoramaRulesTests
+    {
+        [Fact]
+        public void APanoramaIsViableOnlyWithAReadyViewerAndAPublication()
+        {
+            ArcGISCommon.QuaderexPanoControl = null;
+            Assert.False(ArcGISCommon.CheckPanoramaViability());
+            PanoWindow window = AddIn.NewPanoWindow();
+            Assert.False(ArcGISCommon.CheckPanoramaViability());
+            window.orbitReady = true;
+            Assert.False(ArcGISCommon.CheckPanoramaViability());
+            window.publicationLoaded = true;
+            Assert.True(ArcGISCommon.CheckPanoramaViability());
+            window.orbitReady = false;
+            Assert.False(ArcGISCommon.CheckPanoramaViability());
+        }
+
+        [Fact]
+        public void FovColoursComeFromTheProjectLabelsOrFallBack()
+        {
+            Panorama panorama = AddIn.NewPanoWindow().OrbitWebClient.GetPanorama();
+            PanoramaPhoto photo = null;
+            panorama.SearchPhotoPositionsEvents += (owc, e) => photo = e.GetList()[0];
+            panorama.SearchPhotoPositionsNearby(155000, 463040, "28992", 1);
+
+            Assert.Equal(new byte[] { 230, 120, 20 }, Fov("cone", photo, null));
+            Assert.Equal(new byte[] { 34, 148, 71 }, Fov("lijn", null, "Rondrit 2015"));
+            Assert.Equal(new byte[] { 34, 71, 148 }, Fov("lijn", null, "Rondrit 1999"));
+            Assert.Equal(new byte[] { 34, 71, 148 }, Fov("punt", null, null));
+            Assert.Equal(new byte[] { 230, 120, 20 }, Fov("default", null, null));
+            panorama.SetProjectLabelUse("Rondrit 2016", false);
+            Assert.Equal(new byte[] { 34, 148, 71 }, Fov("default", null, null));
+        }
+
+        private static byte[] Fov(string category, PanoramaPhoto photo, string label)
+        {
+            Config.GetFovColor(category, photo, label);
+            return new[] { Config.fovR, Config.fovG, Config.fovB };
+        }
+    }
+}

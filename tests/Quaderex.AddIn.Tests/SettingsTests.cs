@@ -1,0 +1,47 @@
+using System.IO;
+using BririTix;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Quaderex.AddIn.Tests
+{
+    public class SettingsTests
+    {
+        public SettingsTests()
+        {
+            Assert.NotNull(AddIn.Application);
+        }
+
+        [Fact]
+        public void LoadingUpdatesTheSettingsOfAnOlderVersionFromTheShippedOnes()
+        {
+            Assert.Equal(WindowsCommon.getFileVersion(), Config.GetConfigKey("version"));
+            Assert.Equal("", Config.GetConfigKey("helpURL"));
+            Assert.Equal("anna", Config.GetConfigKey("username"));
+            Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
+        }
+
+        [Fact]
+        public void KeysAreStoredAndReadBack()
+        {
+            Config.SetConfigKey("publication", "Amersfoort");
+            Config.SetConfigKey("serverURL", "http://localhost/orbit");
+
+            Assert.Equal("Amersfoort", Config.GetConfigKey("publication"));
+            Assert.Equal("http://localhost/orbit", Config.GetConfigKey("serverURL"));
+            Assert.Equal("", Config.GetConfigKey("nothing"));
+            Assert.Contains("http://localhost/orbit", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
+        }
+
+        [Fact]
+        public void ThePasswordIsStoredEncrypted()
+        {
+            Config.SetEncryptedConfigKey("password", "geheim");
+
+            Assert.NotEqual("geheim", Config.GetConfigKey("password"));
+            Assert.DoesNotContain("geheim", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
+            Assert.Equal("geheim", Config.GetEncryptedConfigKey("password"));
+        }
+    }
+}
