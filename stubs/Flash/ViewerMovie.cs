@@ -85,7 +85,7 @@ namespace AxShockwaveFlashObjects
         {
             if (!measuring.ContainsKey(scope))
                 Raise(scope + "MeasureStart", new Dictionary<string, object> { { "mode", mode } });
-            for (int count = 1; count <= points.Length; count++)
+            for (int count = Math.Min(2, points.Length); count <= points.Length; count++)
                 Raise(scope + "MeasureUpdate", new Dictionary<string, object> { { "mode", mode }, { "properties", MeasureProperties(mode, points.Take(count).ToArray()) } });
             Raise(scope + "MeasureComplete", new Dictionary<string, object> { { "mode", mode }, { "properties", MeasureProperties(mode, points) } });
         }
@@ -152,6 +152,7 @@ namespace AxShockwaveFlashObjects
                     password = login.SelectSingleNode("//Password")?.InnerText ?? password;
                     Raise("loginConfigurationChanged", new Dictionary<string, object>());
                     return null;
+                case "showLoginPanel": state["LoginPanelVisible"] = true; return null;
                 case "addWKTLayer":
                     if (layers.ContainsKey((string)a[0]))
                         return false;

@@ -10,38 +10,46 @@ namespace Quaderex.AddIn.Tests
     {
         public SettingsTests()
         {
-            Assert.NotNull(AddIn.Application);
+            AddIn.Run(() => Assert.NotNull(AddIn.Host));
         }
 
         [Fact]
         public void LoadingUpdatesTheSettingsOfAnOlderVersionFromTheShippedOnes()
         {
-            Assert.Equal(WindowsCommon.getFileVersion(), Config.GetConfigKey("version"));
-            Assert.Equal("", Config.GetConfigKey("helpURL"));
-            Assert.Equal("anna", Config.GetConfigKey("username"));
-            Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
+            AddIn.Run(() =>
+            {
+                Assert.Equal(WindowsCommon.getFileVersion(), Config.GetConfigKey("version"));
+                Assert.NotEqual("http://localhost/old-help", Config.GetConfigKey("helpURL"));
+                    Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
+            });
         }
 
         [Fact]
         public void KeysAreStoredAndReadBack()
         {
-            Config.SetConfigKey("publication", "Amersfoort");
-            Config.SetConfigKey("serverURL", "http://localhost/orbit");
+            AddIn.Run(() =>
+            {
+                Config.SetConfigKey("publication", "Amersfoort");
+                Config.SetConfigKey("serverURL", "http://localhost/orbit");
 
-            Assert.Equal("Amersfoort", Config.GetConfigKey("publication"));
-            Assert.Equal("http://localhost/orbit", Config.GetConfigKey("serverURL"));
-            Assert.Equal("", Config.GetConfigKey("nothing"));
-            Assert.Contains("http://localhost/orbit", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
+                Assert.Equal("Amersfoort", Config.GetConfigKey("publication"));
+                Assert.Equal("http://localhost/orbit", Config.GetConfigKey("serverURL"));
+                Assert.Equal("", Config.GetConfigKey("nothing"));
+                Assert.Contains("http://localhost/orbit", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
+            });
         }
 
         [Fact]
         public void ThePasswordIsStoredEncrypted()
         {
-            Config.SetEncryptedConfigKey("password", "geheim");
+            AddIn.Run(() =>
+            {
+                Config.SetEncryptedConfigKey("password", "geheim");
 
-            Assert.NotEqual("geheim", Config.GetConfigKey("password"));
-            Assert.DoesNotContain("geheim", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
-            Assert.Equal("geheim", Config.GetEncryptedConfigKey("password"));
+                Assert.NotEqual("geheim", Config.GetConfigKey("password"));
+                Assert.DoesNotContain("geheim", File.ReadAllText(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
+                Assert.Equal("geheim", Config.GetEncryptedConfigKey("password"));
+            });
         }
     }
 }

@@ -143,7 +143,7 @@ namespace Quaderex.Tests
             c.Movie.UserMeasure("panorama", PanoramaMeasureModes.MeasureAreaFree, new[] { 0.0, 0, 0 }, new[] { 4.0, 0, 0 }, new[] { 4.0, 3, 3 });
             panorama.StopMeasuring();
 
-            Assert.Equal(new[] { "map start measureDistance", "map update 0", "map update 5", "map complete measureDistance", "map clear measureDistance", "panorama start measureAreaFree", "panorama stop measureAreaFree" }, events);
+            Assert.Equal(new[] { "map start measureDistance", "map update 5", "map complete measureDistance", "map clear measureDistance", "panorama start measureAreaFree", "panorama stop measureAreaFree" }, events);
             Assert.Equal(6.0, completed.GetAreaXY(), 6);
             Assert.Equal(Math.Sqrt(72), completed.GetAreaXYZ(), 6);
             Assert.Equal(3.0f, completed.GetHeight());

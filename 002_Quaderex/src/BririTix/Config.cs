@@ -250,6 +250,7 @@ namespace BririTix
             if (!File.Exists(targetConfigFile) || force)
             {
                 File.WriteAllBytes(targetConfigFile, Quaderex.Properties.Resources.log4net);
+                Logger.UpdateLogger(targetConfigFile);
             }
 
              //ConfigFiles

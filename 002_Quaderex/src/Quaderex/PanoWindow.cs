@@ -112,6 +112,8 @@ namespace Quaderex
             Logger.Info("PanoWindow timer1_Tick Begin");
             if (Visible)
             {
+                // Reading the settings first also puts the viewer movie in place for CreateViewer.
+                string serverUrl = Config.GetConfigKey("serverURL");
                 if (ArcGISCommon.QuaderexPanoControl != this)
                 {
                     ArcGISCommon.QuaderexPanoControl = this;
@@ -129,7 +131,7 @@ namespace Quaderex
                 }
                 if (orbitReady)
                 {
-                    InitViewer(Config.GetConfigKey("serverURL"), Config.GetConfigKey("username"), Config.GetEncryptedConfigKey("password"));
+                    InitViewer(serverUrl, Config.GetConfigKey("username"), Config.GetEncryptedConfigKey("password"));
                 }
                 this.timer1.Enabled = false;
             }
