@@ -151,6 +151,23 @@ namespace Quaderex.AddIn.Tests
         }
 
         [Fact]
+        public void TheMapToolWithoutServerSettingsSaysWhatIsMissing()
+        {
+            AddIn.Run(() =>
+            {
+                PanoWindow window = AddIn.Ready();
+                window.publicationLoaded = false;
+                Config.SetConfigKey("serverURL", "");
+                using (Dialogs dialogs = new Dialogs())
+                {
+                    AddIn.Host.ClickCommand(ThisAddIn.IDs.OpenPanoWindowTool);
+                    Assert.Equal(new[] { "Quaderex Mobile Mapping: The Server URL, Username and/or Password are missing, they must be set on login window." }, dialogs.Shown);
+                }
+                Assert.Null(ArcMap.Application.CurrentTool);
+            });
+        }
+
+        [Fact]
         public void ViewersHaveConesThatFollowTheirStateAndGoWhenTheyClose()
         {
             AddIn.Run(() =>
