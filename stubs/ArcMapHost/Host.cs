@@ -55,6 +55,7 @@ namespace ArcMapHost
             statusStrip.Items.Add(status);
             Controls.Add(mapArea);
             Application.hWnd = Handle.ToInt32();
+            Application.ShuttingDown += (sender, e) => Close();
 
             LoadAddIn(folder);
 

@@ -121,13 +121,6 @@ namespace ESRI.ArcGIS.ArcMapUI
             if (OpenDocument != null)
                 OpenDocument();
         }
-
-        public void New()
-        {
-            FocusMap = new MapClass();
-            if (NewDocument != null)
-                NewDocument();
-        }
     }
 
     /// <summary>
@@ -197,19 +190,8 @@ namespace ESRI.ArcGIS.Editor
         event IEditEvents_OnStopEditingEventHandler OnStopEditing;
     }
 
-    public interface IEditor
-    {
-        void StopEditing(bool saveChanges);
-    }
-
-    public class EditorClass : IEditor, IEditEvents_Event
+    public class EditorClass : IEditEvents_Event
     {
         public event IEditEvents_OnStopEditingEventHandler OnStopEditing;
-
-        public void StopEditing(bool saveChanges)
-        {
-            if (OnStopEditing != null)
-                OnStopEditing(saveChanges);
-        }
     }
 }

@@ -102,7 +102,8 @@ namespace Quaderex.AddIn.Tests
                 }
 
                 Assert.True(window.publicationLoaded);
-                Assert.Equal("Amersfoort 2016", window.OrbitWebClient.GetPublicationCRS() == null ? null : Config.GetConfigKey("publication"));
+                Assert.Equal("28992", window.OrbitWebClient.GetPublicationCRS());
+                Assert.Equal("Amersfoort 2016", Config.GetConfigKey("publication"));
                 Assert.Equal("http://localhost/orbit", Config.GetConfigKey("serverURL"));
                 Assert.Equal("http://localhost/orbit", Config.GetConfigKey("serverList"));
                 Assert.Equal("bert", Config.GetConfigKey("username"));

@@ -20,7 +20,7 @@ namespace Quaderex.AddIn.Tests
             {
                 Assert.Equal(WindowsCommon.getFileVersion(), Config.GetConfigKey("version"));
                 Assert.NotEqual("http://localhost/old-help", Config.GetConfigKey("helpURL"));
-                    Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
+                Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
             });
         }
 
