@@ -136,6 +136,11 @@ namespace AxShockwaveFlashObjects
                     publication = publicationCRS = null;
                     Raise("closePublicationSuccess", new Dictionary<string, object> { { "publicationName", closed } });
                     return null;
+                case "applyPublicationStartupParameters":
+                    XmlElement loaded = (XmlElement)data.SelectSingleNode("publication[@name=" + Literal(publication) + "]");
+                    if (publication != null)
+                        OpenAlone(PhotoById(loaded.GetAttribute("startPhoto")), null);
+                    return null;
                 case "getPublicationCRS": return publicationCRS;
                 case "getSetting": return settings.ContainsKey((string)a[0]) ? settings[(string)a[0]] : null;
                 case "setSetting": settings[(string)a[0]] = (string)a[1]; return null;
@@ -440,6 +445,14 @@ namespace AxShockwaveFlashObjects
             };
             if (mode.Contains("Point"))
                 properties["coordinate"] = coordinates.Last();
+            if (mode == "measureDistanceTri")
+                properties["width"] = lengthXY;
+            if (mode == "measureAreaCircle")
+            {
+                // The first point is the centre, the last one lies on the edge.
+                double rx = points.Last()[0] - points[0][0], ry = points.Last()[1] - points[0][1];
+                properties["area"] = Math.PI * (rx * rx + ry * ry);
+            }
             if (mode.Contains("Area") && points.Length > 2)
             {
                 // Half the length of the summed cross products: the plain and the true area.

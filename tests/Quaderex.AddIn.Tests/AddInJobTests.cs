@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -81,6 +82,14 @@ namespace Quaderex.AddIn.Tests
                 Assert.Equal(28992, window.PanoCRS);
                 Assert.False(window.orbitReady);
                 Assert.Contains("License revoked!", AddIn.Log());
+                // Hidden, the window ticks once and stops its timer.
+                Func<int> ticks = () => AddIn.Log().Split(new[] { "timer1_Tick Begin" }, StringSplitOptions.None).Length;
+                int before = ticks();
+                window.DockableWindow.Show(false);
+                Stopwatch watch = Stopwatch.StartNew();
+                AddIn.Pump(() => watch.ElapsedMilliseconds > 600);
+                Assert.Equal(before + 1, ticks());
+                window.DockableWindow.Show(true);
                 Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "Orbit.ArcGIS.dll.config")));
                 Assert.True(File.Exists(Path.Combine(System.Windows.Forms.Application.StartupPath, "WebClient_api.swf")));
             });
@@ -152,17 +161,23 @@ namespace Quaderex.AddIn.Tests
         }
 
         [Fact]
-        public void TheMapToolWithoutServerSettingsSaysWhatIsMissing()
+        public void TheMapToolWithoutServerSettingsOrPublicationSaysWhatIsMissing()
         {
             AddIn.Run(() =>
             {
                 PanoWindow window = AddIn.Ready();
                 window.publicationLoaded = false;
                 Config.SetConfigKey("serverURL", "");
+                Config.SetConfigKey("username", "bert");
+                Config.SetEncryptedConfigKey("password", "geheim");
                 using (Dialogs dialogs = new Dialogs())
                 {
                     AddIn.Host.ClickCommand(ThisAddIn.IDs.OpenPanoWindowTool);
-                    Assert.Equal(new[] { "Quaderex Mobile Mapping: The Server URL, Username and/or Password are missing, they must be set on login window." }, dialogs.Shown);
+                    Config.SetConfigKey("serverURL", "http://localhost/orbit");
+                    Config.SetConfigKey("publication", "");
+                    AddIn.Host.ClickCommand(ThisAddIn.IDs.OpenPanoWindowTool);
+                    Assert.Equal(new[] { "Quaderex Mobile Mapping: The Server URL, Username and/or Password are missing, they must be set on login window.",
+                        "Quaderex Mobile Mapping: The publication is missing, it must be set on login window." }, dialogs.Shown);
                 }
                 Assert.Null(ArcMap.Application.CurrentTool);
             });

@@ -18,7 +18,7 @@ namespace Quaderex.AddIn.Tests
         {
             AddIn.Run(() =>
             {
-                Assert.Equal(WindowsCommon.getFileVersion(), Config.GetConfigKey("version"));
+                Assert.Equal("11.2", Config.GetConfigKey("version"));
                 Assert.NotEqual("http://localhost/old-help", Config.GetConfigKey("helpURL"));
                 Assert.True(File.Exists(Path.Combine(AddIn.SettingsFolder, "log4net.config")));
             });

@@ -150,6 +150,8 @@ namespace Quaderex.Tests
             Assert.Null(completed.GetCoordinate());
             Assert.Equal(3, completed.GetCoordinates().Count);
             Assert.Equal(-1.0, completed.GetErrorXY());
+            c.Movie.UserMeasure("panorama", PanoramaMeasureModes.MeasureDistanceTri, new[] { 0.0, 0, 0 }, new[] { 3.0, 4, 2 });
+            Assert.Equal(5.0f, completed.GetWidth());
         }
 
         [Fact]

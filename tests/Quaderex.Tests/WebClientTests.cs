@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -91,6 +92,20 @@ namespace Quaderex.Tests
             Assert.Null(c.Client.GetPublicationCRS());
             c.Client.SetCRS("28992");
             Assert.Equal("28992", c.Client.GetCRS());
+        }
+
+        [Fact]
+        public void StartupParametersOpenTheLoadedPublicationAtItsStartPhoto()
+        {
+            ReadyClient c = new ReadyClient();
+            Panorama panorama = c.Client.GetPanorama();
+
+            c.Client.ApplyPublicationStartupParameters();
+            Assert.Empty(panorama.GetViewerIds());
+            c.Client.LoadPublication("Amersfoort 2016");
+            c.Client.ApplyPublicationStartupParameters();
+
+            Assert.Equal("1006", panorama.GetViewer(panorama.GetViewerIds().Single()).GetPhoto().PhotoId);
         }
 
         [Fact]

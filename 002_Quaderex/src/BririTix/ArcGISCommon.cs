@@ -68,7 +68,7 @@ namespace BririTix
 
             // The window opens if the viewer already has a loaded publication, or if server URL,
             // username and password are all set.
-            if (CheckPanoramaViability() || (!string.IsNullOrEmpty(Config.GetConfigKey("serverUrl")) && !string.IsNullOrEmpty(Config.GetConfigKey("username")) && !string.IsNullOrEmpty(config_password)))
+            if (CheckPanoramaViability() || (!string.IsNullOrEmpty(Config.GetConfigKey("serverURL")) && !string.IsNullOrEmpty(Config.GetConfigKey("username")) && !string.IsNullOrEmpty(config_password)))
             {
                 string pub = Config.GetConfigKey("publication");
                 // A missing publication blocks opening even when the credentials are complete.

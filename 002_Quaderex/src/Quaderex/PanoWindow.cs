@@ -106,6 +106,7 @@ namespace Quaderex
         /// <summary>
         /// Once the window is shown: registers it, takes the map's coordinate system, creates the
         /// viewer if there is none, and logs in with the stored settings once the viewer is ready.
+        /// Each tick stops the timer; a granted licence starts it again.
         /// </summary>
         private void timer1_Tick(object sender, EventArgs e)
         {
@@ -133,8 +134,8 @@ namespace Quaderex
                 {
                     InitViewer(serverUrl, Config.GetConfigKey("username"), Config.GetEncryptedConfigKey("password"));
                 }
-                this.timer1.Enabled = false;
             }
+            this.timer1.Enabled = false;
             Logger.Info("PanoWindow timer1_Tick End");
         }
         /// <summary> 
@@ -297,6 +298,8 @@ namespace Quaderex
         
                 OrbitWebClient.SetCRS(PanoCRS.ToString());
                 orbitReady = true;
+                // The next tick logs in with the stored settings.
+                this.timer1.Enabled = true;
             }
             Logger.Info("PanoWindow OrbitWebClient_CheckLicenseEvents End");
         }
