@@ -137,9 +137,8 @@ namespace AxShockwaveFlashObjects
                     Raise("closePublicationSuccess", new Dictionary<string, object> { { "publicationName", closed } });
                     return null;
                 case "applyPublicationStartupParameters":
-                    XmlElement loaded = (XmlElement)data.SelectSingleNode("publication[@name=" + Literal(publication) + "]");
                     if (publication != null)
-                        OpenAlone(PhotoById(loaded.GetAttribute("startPhoto")), null);
+                        OpenAlone(PhotoById(((XmlElement)data.SelectSingleNode("publication[@name=" + Literal(publication) + "]")).GetAttribute("startPhoto")), null);
                     return null;
                 case "getPublicationCRS": return publicationCRS;
                 case "getSetting": return settings.ContainsKey((string)a[0]) ? settings[(string)a[0]] : null;
