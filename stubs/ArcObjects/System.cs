@@ -44,7 +44,7 @@ namespace ESRI.ArcGIS.ADF.COMSupport
     {
         public static object GetIFontDispFromFont(Font font)
         {
-            return new FontDisp { Font = font };
+            return new FontDisp { Font = (Font)font.Clone() };
         }
 
         private class FontDisp : stdole.IFontDisp

@@ -273,6 +273,10 @@ namespace Quaderex.AddIn.Tests
                 Logger.isDebugEnabled = true;
                 AxShockwaveFlashObjects.ViewerMovie movie = AddIn.Movie(window);
 
+                // The first point of a line is no line yet.
+                movie.UserMeasure("panorama", PanoramaMeasureModes.MeasureDistanceLine, new[] { 155000.0, 463000, 4 });
+                Assert.Null(ArcGISCommon.Measurements.Geometry);
+
                 // Mono cannot release a non-COM object: the measurement's projection stops there.
                 ArgumentException stop = Assert.Throws<ArgumentException>(() =>
                     movie.UserMeasure("panorama", PanoramaMeasureModes.MeasureDistanceLine, new[] { 155000.0, 463000, 4 }, new[] { 155003.0, 463004, 4 }));

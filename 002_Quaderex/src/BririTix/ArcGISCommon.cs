@@ -681,7 +681,7 @@ namespace BririTix
                         ICursor cursor = null;
                         IDisplayTable displayTable = geoFLayer as IDisplayTable;
                         IQueryFilter queryFilter = new QueryFilterClass();
-                        if (displayTable != null)
+                        if (displayTable != null && fFeature != null)
                         {
                             queryFilter.WhereClause = displayTable.DisplayTable.OIDFieldName + " = " + fFeature.OID;
                             cursor = displayTable.SearchDisplayTable(queryFilter, false);
@@ -693,6 +693,7 @@ namespace BririTix
                             {
                                 symbol = fRend.get_SymbolByFeature(row as IFeature);
                             }
+                            System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
                         }
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(queryFilter);
                     }
@@ -701,7 +702,6 @@ namespace BririTix
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(fields);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(features);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(fRend);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(fields);
 
                 if (defs.GeometryType == esriGeometryType.esriGeometryPoint ||
                     defs.GeometryType == esriGeometryType.esriGeometryMultipoint)
@@ -726,7 +726,7 @@ namespace BririTix
                         #endregion
                     }
                 }
-                else if (defs.GeometryType == esriGeometryType.esriGeometryLine)
+                else if (defs.GeometryType == esriGeometryType.esriGeometryPolyline)
                 {
                     ISimpleLineSymbol lSymbol = symbol as ISimpleLineSymbol;
                     if (lSymbol != null)

@@ -414,6 +414,11 @@ namespace Quaderex
                     wktInput = wktInput.Replace(geometryText, multiGeometryText);
                     wktInput += ")";
                 }
+                else
+                {
+                    // The point lists of several multipoints are joined into one list.
+                    wktInput = wktInput.Replace("), (", ",");
+                }
             }
 
             //Clean up
@@ -648,7 +653,10 @@ namespace Quaderex
             if (count == 1)
                 return BuildWellKnownText(polyline as IPointCollection);
 
-            return BuildWellKnownText(geometries);
+            // Several paths are written as "(x y,x y),(x y,x y)", without an outer pair, because
+            // SelectFeaturesByBuffer puts the lines of every feature inside one MULTILINESTRING.
+            string paths = BuildWellKnownText(geometries);
+            return paths.Substring(1, paths.Length - 2);
         }
 
         private static string BuildWellKnownText(IPolygon polygon)
@@ -769,7 +777,7 @@ namespace Quaderex
                         IQueryFilter qf = new QueryFilterClass();
                         ICursor cursor = null;
                         IDisplayTable dispTable = geoLay as IDisplayTable;
-                        if (dispTable != null)
+                        if (dispTable != null && feature != null)
                         {
                             qf.WhereClause = dispTable.DisplayTable.OIDFieldName + " = " + feature.OID;
                             cursor = dispTable.SearchDisplayTable(qf, false);
@@ -781,6 +789,7 @@ namespace Quaderex
                             {
                                 symbol = renderer.get_SymbolByFeature(row as IFeature);
                             }
+                            System.Runtime.InteropServices.Marshal.ReleaseComObject(cursor);
                         }
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(qf);
                     }
@@ -788,7 +797,6 @@ namespace Quaderex
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(field);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(lyrFeatClass);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(renderer);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(field);
 
                 if (geomDef.GeometryType == esriGeometryType.esriGeometryPoint || geomDef.GeometryType == esriGeometryType.esriGeometryMultipoint)
                 {
@@ -872,7 +880,10 @@ namespace Quaderex
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(fillColor);
                     }
                 }
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(symbol);
+                if (symbol != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(symbol);
+                }
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(geomDef);
             }
             else
@@ -880,7 +891,6 @@ namespace Quaderex
                 Logger.Warn("Feature layer was null!");
             }
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(geoLay);
             Logger.Info("AddLayer2PanoUI GetSymbol End");
             return lp;
         }

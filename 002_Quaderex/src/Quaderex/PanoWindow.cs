@@ -32,8 +32,8 @@ namespace Quaderex
             this.Hook = hook;
         }
 
-        internal double clickX;
-        internal double clickY;
+        internal double clickX = double.NegativeInfinity;
+        internal double clickY = double.NegativeInfinity;
         internal int PanoCRS;
         internal ISpatialReference OrbitCRS;
 
@@ -146,7 +146,7 @@ namespace Quaderex
         {
             // The client is taken out of Controls before being disposed, so base.Dispose does not
             // reach it again through the child control collection.
-            if (OrbitWebClient != null)
+            if (disposing && OrbitWebClient != null)
             {
                 Controls.Remove(OrbitWebClient);
                 OrbitWebClient.Dispose();

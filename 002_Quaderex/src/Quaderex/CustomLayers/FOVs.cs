@@ -315,8 +315,8 @@ namespace Quaderex.CustomLayers
             {
                 ESRI.ArcGIS.Geometry.IPointCollection p = new ESRI.ArcGIS.Geometry.MultipointClass();
                 object missing = Type.Missing;
-                p.AddPoint(this.GetPoint(ptoRef, (89 - angle) * (Math.PI / 180), radius1), ref missing, ref missing);
-                p.AddPoint(this.GetPoint(ptoRef, (89 - angle) * (Math.PI / 180), radius2), ref missing, ref missing);
+                p.AddPoint(this.GetPoint(ptoRef, (90 - angle) * (Math.PI / 180), radius1), ref missing, ref missing);
+                p.AddPoint(this.GetPoint(ptoRef, (90 - angle) * (Math.PI / 180), radius2), ref missing, ref missing);
 
                 ESRI.ArcGIS.Geometry.PolylineClass contour = new ESRI.ArcGIS.Geometry.PolylineClass();
                 contour.SpatialReference = BririTix.ArcGISCommon.GetArcMapSpatialReference(false);
@@ -373,8 +373,8 @@ namespace Quaderex.CustomLayers
         private ESRI.ArcGIS.Geometry.IPoint GetPoint(ESRI.ArcGIS.Geometry.IPoint point, double angle, double r)
         {
             ESRI.ArcGIS.Geometry.IPoint viewPoint = new ESRI.ArcGIS.Geometry.PointClass();
-            viewPoint.X = point.X + latPerPix * r * Math.Cos(angle);
-            viewPoint.Y = point.Y + lngPerPix * r * Math.Sin(angle);
+            viewPoint.X = point.X + lngPerPix * r * Math.Cos(angle);
+            viewPoint.Y = point.Y + latPerPix * r * Math.Sin(angle);
             return viewPoint;
         }
 
@@ -541,18 +541,19 @@ namespace Quaderex.CustomLayers
         /// </summary>
         private stdole.IFontDisp GetIFontDisp(float size)
         {
-            System.Drawing.Font font = new System.Drawing.Font("Arial", size, System.Drawing.FontStyle.Regular);
-            return ESRI.ArcGIS.ADF.COMSupport.OLE.GetIFontDispFromFont(font) as stdole.IFontDisp;
+            using (System.Drawing.Font font = new System.Drawing.Font("Arial", size, System.Drawing.FontStyle.Regular))
+                return ESRI.ArcGIS.ADF.COMSupport.OLE.GetIFontDispFromFont(font) as stdole.IFontDisp;
         }
 
         /// <summary>
-        /// Symbols are released before the map and the tracker.
+        /// Symbols are released before the tracker. The map is the application's focus map, so it
+        /// is only let go.
         /// </summary>
         public void Dispose()
         {
             this.ClearStyles();
 
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(this.oldMAP);
+            this.oldMAP = null;
             System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_FOVGraphicTracker);
         }
     }

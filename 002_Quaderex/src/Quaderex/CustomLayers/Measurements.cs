@@ -75,6 +75,8 @@ namespace Quaderex.CustomLayers
             else 
             {
                 // clean all existing graphics from old map.
+                if (oldMAP != null)
+                    ClearMeasurements();
                 oldMAP = BririTix.ArcGISCommon.GetMapFromArcMap(ArcMap.Application);
                 // The tracker must be bound to the current map before DrawMeasurement adds or
                 // updates a graphic on it.
@@ -337,8 +339,8 @@ namespace Quaderex.CustomLayers
          /// <summary>
          /// Replaces the current geometry with one built from the properties, projects it to the
          /// map and redraws. Order of precedence: an area ("areaXYZ" key with more than two
-         /// coordinates) becomes a polygon, else a single coordinate becomes a point, else the
-         /// coordinate list becomes a polyline. The measure type starts as "polyline" and each
+         /// coordinates) becomes a polygon, else a single coordinate becomes a point, else a list
+         /// of two or more coordinates becomes a polyline. The measure type starts as "polyline" and each
          /// branch overwrites it. The previous geometry is released before the new one is built.
          /// </summary>
          public void SetMeasurement(MeasureProperties properties)
@@ -385,7 +387,7 @@ namespace Quaderex.CustomLayers
                  return;
              }
 
-             if (coordinates == null)
+             if (coordinates == null || coordinates.Count < 2)
                  return;
 
              List<ESRI.ArcGIS.Geometry.IPoint> points = new List<ESRI.ArcGIS.Geometry.IPoint>();
@@ -553,7 +555,8 @@ namespace Quaderex.CustomLayers
         #endregion
 
          /// <summary>
-         /// Releases the cached symbols, the geometry, the last map and the tracker.
+         /// Releases the cached symbols, the geometry and the tracker. The last map is the
+         /// application's focus map, so it is only let go.
          /// </summary>
          public void Dispose()
          {
@@ -564,8 +567,7 @@ namespace Quaderex.CustomLayers
                  Geometry = null;
              }
 
-             if (oldMAP != null)
-                 Marshal.ReleaseComObject(oldMAP);
+             oldMAP = null;
              Marshal.ReleaseComObject(m_MeasuresGraphicTracker);
          }
          

@@ -98,20 +98,21 @@ namespace Quaderex.CustomLayers
                 minY != m_Envelope.YMin || maxY != m_Envelope.YMax)
             {
                 Logger.Debug("Map extent changed!");
+                // A search still unanswered keeps a single subscription.
                 if (dblMapScale <= 501)
                 {
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents -=
+                        SearchPhotoPositions;
                     ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchPhotoPositionsEvents +=
                         SearchPhotoPositions;
                 }
                 else if (dblMapScale > 501 && dblMapScale <= 50001)
                 {
+                    ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents -=
+                        SearchCoverages;
                     ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().SearchCoveragesEvents +=
                         SearchCoverages;
                 }
-                minX = m_Envelope.XMin;
-                minY = m_Envelope.YMin;
-                maxX = m_Envelope.XMax;
-                maxY = m_Envelope.YMax;
 
                 ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                 ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
@@ -120,6 +121,11 @@ namespace Quaderex.CustomLayers
                 {
                     m_Envelope.Project(oSrs);
                 }
+                // Saved after the projection, as m_Envelope is compared on the next redraw.
+                minX = m_Envelope.XMin;
+                minY = m_Envelope.YMin;
+                maxX = m_Envelope.XMax;
+                maxY = m_Envelope.YMax;
 
                 ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetCRS();
 
@@ -458,10 +464,9 @@ namespace Quaderex.CustomLayers
         {
 
             ClearStyles();
-            if (m_Display != null)
-                Marshal.ReleaseComObject(m_Display);
-            if (m_Envelope != null)
-                Marshal.ReleaseComObject(m_Envelope);
+            // The display and the extent belong to the host, so they are only let go.
+            m_Display = null;
+            m_Envelope = null;
             positions.Clear();
         }
     }
