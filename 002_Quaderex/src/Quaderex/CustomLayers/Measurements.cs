@@ -340,8 +340,9 @@ namespace Quaderex.CustomLayers
          /// Replaces the current geometry with one built from the properties, projects it to the
          /// map and redraws. Order of precedence: an area ("areaXYZ" key with more than two
          /// coordinates) becomes a polygon, else a single coordinate becomes a point, else a list
-         /// of two or more coordinates becomes a polyline. The measure type starts as "polyline" and each
-         /// branch overwrites it. The previous geometry is released before the new one is built.
+         /// of two or more coordinates becomes a polyline. The measure type starts as "polyline"
+         /// and each branch overwrites it. The previous geometry is released before the new one
+         /// is built.
          /// </summary>
          public void SetMeasurement(MeasureProperties properties)
          {
