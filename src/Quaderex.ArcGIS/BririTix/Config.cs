@@ -218,7 +218,7 @@ namespace BririTix
             {
                 //Exception[0001]
                 Logger.Error("Could not load configuration: " + configFile, e);
-                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + 1 + ": Could not load configuration.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.CONFIG_LOAD_ERROR + ": Could not load configuration.", AppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

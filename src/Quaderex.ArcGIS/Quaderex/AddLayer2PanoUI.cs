@@ -177,7 +177,7 @@ namespace Quaderex
             catch (Exception ex)
             {
                 Logger.Error("OverlayComboBoxDropDown", ex);
-                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + 13 + ": No suitable layers found. Please import to your project.", "Overlay layer",
+                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.LAYER2PANO_NO_LAYERS_ERROR + ": No suitable layers found. Please import to your project.", "Overlay layer",
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 ok = false;
             }

@@ -10,7 +10,7 @@ namespace Quaderex
     public const int INITIALIZATION_ERROR = 2;
     public const int PUBLICATIONS_LOAD_ERROR = 3;
     public const int PUBLICATIONS_CONNECTION_TIMEOUT = 4;
-    public const int OPENE_PANORAMA_NOINFO_ERROR = 5;
+    public const int OPEN_PANORAMA_NOINFO_ERROR = 5;
     public const int FOV_LEGEND_ENTRY_CHECK_ERROR = 6;
     public const int FOV_EXTENT_ERROR = 7;
     public const int FOV_STYLE_GENERATION_ERROR = 8;

@@ -35,7 +35,7 @@ namespace Quaderex
             {
                 BririTix.Logger.Debug("Help URL was empty");
 
-                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 14 + ": Could not Help.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.HELP_NO_HELPURL_ERROR + ": Could not Help.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             BririTix.Logger.Info("HelpBtn OnClick End");

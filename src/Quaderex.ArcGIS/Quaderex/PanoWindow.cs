@@ -270,7 +270,7 @@ namespace Quaderex
                 catch (Exception ex)
                 {
                     Logger.Error("InitViewer", ex);
-                    MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + 2 + ": Could not initialize Orbit component.", "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.INITIALIZATION_ERROR + ": Could not initialize Orbit component.", "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             else

@@ -438,7 +438,7 @@ namespace Quaderex.CustomLayers
             catch (Exception ex)
             {
                 BririTix.Logger.Error("getConeFillSymbol", ex);
-                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 8 + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.FOV_STYLE_GENERATION_ERROR + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             // Runs even when styling failed, so a symbol is still created from whatever properties
             // were set.
@@ -475,7 +475,7 @@ namespace Quaderex.CustomLayers
             catch (Exception ex)
             {
                 BririTix.Logger.Error("getConeBorderSymbol", ex);
-                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 8 + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.FOV_STYLE_GENERATION_ERROR + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             BririTix.Logger.Info("getConeBorderSymbol End");
@@ -527,7 +527,7 @@ namespace Quaderex.CustomLayers
                 catch (Exception ex)
                 {
                     BririTix.Logger.Error("getWindowIDSymbol", ex);
-                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 8 + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.FOV_STYLE_GENERATION_ERROR + ": Error while creating FOV layer's styles.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
             }

@@ -258,7 +258,7 @@ namespace Quaderex.CustomLayers
                 {
                     BririTix.Logger.Error("getPolygonSymbol", ex);
 
-                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 16 + ": Error while creating Measurement layer's polygon style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.MEASUREMENTS_STYLE_GENERATION_ERROR + ": Error while creating Measurement layer's polygon style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
 
                 polygonSymbol = m_MeasuresGraphicTracker.CreateSymbol(symbol, null);
@@ -293,7 +293,7 @@ namespace Quaderex.CustomLayers
                 {
                     BririTix.Logger.Error("getLineSymbol", ex);
 
-                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 16 + ": Error while creating Measurement layer's line style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.MEASUREMENTS_STYLE_GENERATION_ERROR + ": Error while creating Measurement layer's line style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 lineSymbol = m_MeasuresGraphicTracker.CreateSymbol(symbol, null);
             }
@@ -327,7 +327,7 @@ namespace Quaderex.CustomLayers
                 {
                     BririTix.Logger.Error("getPointSymbol", ex);
 
-                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + 16 + ": Error while creating Measurement layer's point style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(BririTix.ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.MEASUREMENTS_STYLE_GENERATION_ERROR + ": Error while creating Measurement layer's point style.", "Quaderex Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 pointSymbol = m_MeasuresGraphicTracker.CreateSymbol(symbol, null);
             }

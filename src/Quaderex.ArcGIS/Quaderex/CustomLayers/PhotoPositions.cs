@@ -375,7 +375,7 @@ namespace Quaderex.CustomLayers
             catch (System.Exception x)
             {
                 Logger.Error("SearchCoverages", x);
-                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + 12 + ": " + x.Message, "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.PHOTOPOSITIONS_POSITIONS_GENERATION_ERROR + ": " + x.Message, "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -450,7 +450,7 @@ namespace Quaderex.CustomLayers
             catch (System.Exception x)
             {
                 Logger.Error("SearchPhotoPositions", x);
-                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + 12 + ": " + x.Message, "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ArcGISCommon.ArcMapWindow, "ERROR " + ErrorCodes.PHOTOPOSITIONS_POSITIONS_GENERATION_ERROR + ": " + x.Message, "Orbit Mobile Mapping", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
