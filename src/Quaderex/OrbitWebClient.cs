@@ -348,7 +348,6 @@ namespace Quaderex
 		public void CheckConnection()
 		{
 			check();
-			List<Object> argument = new List<Object>();
 			FlashTools.FlashCall(this.flashViewer, "checkConnection", null, this.debug);
 		}
 		

@@ -530,14 +530,9 @@ namespace BririTix
             {
                 case esriViewDrawPhase.esriViewGeography:
                 case esriViewDrawPhase.esriViewAll:
-                    IEnvelope e = null;
-                    if (e == null)
-                    {
-                        // The extent is always read from the active view of the hooked
-                        // application's document, so m_hookHelper must be set before view events
-                        // fire.
-                        e = (((m_hookHelper.Hook as IApplication).Document as IMxDocument).ActiveView).Extent;
-                    }
+                    // The extent is always read from the active view of the hooked application's
+                    // document, so m_hookHelper must be set before view events fire.
+                    IEnvelope e = (((m_hookHelper.Hook as IApplication).Document as IMxDocument).ActiveView).Extent;
                     // Exact double comparison with the last extent. Refreshes that neither pan nor
                     // zoom skip the photo position redraw. The stored bounds start at 0, so a
                     // first extent of 0..100 by 0..50 differs and is drawn.
@@ -657,9 +652,8 @@ namespace BririTix
                     Logger.Warn("Layer appears to have joined table/s");
                     if (symbol == null)
                     {
-                        IFeatureCursor cursor = null;
                         // Recycling cursor; the feature is used only to look up its symbol.
-                        cursor = features.Search(null, true);
+                        IFeatureCursor cursor = features.Search(null, true);
                         //We get one to test
                         if (cursor != null)
                         {

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 
 using BririTix;
 
-using BririTix;
-
 using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
@@ -547,11 +545,10 @@ namespace Quaderex
             IPointCollection4 ptCol4 = new MultipointClass();
 
             //COORDINATES
-            WKSPoint[] wksPointArray = null;
             // The array is sized from one call to GetViewerIds and filled from a second. Both
             // calls must return the same viewers or the indexes will not match. Only X and Y are
             // copied, so the multipoint carries no Z.
-            wksPointArray = new WKSPoint[ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length];
+            WKSPoint[] wksPointArray = new WKSPoint[ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds().Length];
             int index = 0;
             foreach (string id in ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewerIds())
             {
@@ -751,8 +748,7 @@ namespace Quaderex
                     Logger.Warn("Layer appears to have joined table/s");
                     if (symbol == null)
                     {
-                        IFeatureCursor cursor = null;
-                        cursor = lyrFeatClass.Search(null, true);
+                        IFeatureCursor cursor = lyrFeatClass.Search(null, true);
 
                         if (cursor != null)
                         {

@@ -639,14 +639,12 @@ namespace Quaderex
             IEnumLayer pLayers = pMap.get_Layers(pUID, true);
             pLayers.Reset();
             ILayer pLayer = pLayers.Next();
-            ILayer layer;
 
             while (pLayer != null)
             {
-                layer = pLayer;
                 if (pLayer is IFeatureLayer)
                 {
-                    IFeatureClass pFeatureClass = ((IFeatureLayer)layer).FeatureClass;
+                    IFeatureClass pFeatureClass = ((IFeatureLayer)pLayer).FeatureClass;
                     // The measure type strings must be exactly "polygon", "point" or "polyline".
                     // Any other value never matches.
                     if (pFeatureClass.ShapeType == esriGeometryType.esriGeometryPolygon && BririTix.sessionVariable.getMeasureType().Equals("polygon")){

@@ -51,18 +51,6 @@ namespace Quaderex
         /// </summary>
         internal void UpdateEnabledStatus()
         {
-            if (ArcMap.Document.ActiveView.FocusMap.SpatialReference != null)
-            {
-                try
-                {
-                    string tmpMapScale = ArcMap.Document.ActiveView.FocusMap.MapScale.ToString();
-                }
-                catch
-                {
-
-                }
-            }
-
             Enabled = ArcGISCommon.CheckPanoramaViability();
         }
 

@@ -86,7 +86,7 @@ namespace Quaderex.CustomLayers
 
             // Gets references to arcmap elements
             ESRI.ArcGIS.Carto.IActiveView pActiveView = ((ESRI.ArcGIS.ArcMapUI.IMxDocument)(BririTix.ArcGISCommon.m_hookHelper.Hook as ESRI.ArcGIS.Framework.IApplication).Document).ActiveView;
-            ESRI.ArcGIS.Display.IScreenDisplay screenDisplay = (ESRI.ArcGIS.Display.IScreenDisplay)pActiveView.ScreenDisplay;
+            ESRI.ArcGIS.Display.IScreenDisplay screenDisplay = pActiveView.ScreenDisplay;
             // The map distance of a one-pixel step on screen converts the pixel radii to map
             // units; both axes are kept as absolute values.
             ESRI.ArcGIS.Geometry.IPoint point1 = screenDisplay.DisplayTransformation.ToMapPoint(1, 1);
@@ -185,15 +185,15 @@ namespace Quaderex.CustomLayers
                 // with and only move.
                 if (this.pol[pWindowNumber] < 0)
                 {
-                    this.pol[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPolygon, this.getConeFillSymbol(pWindowNumber) as ESRI.ArcGIS.EngineCore.IGraphicTrackerSymbol);
+                    this.pol[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPolygon, this.getConeFillSymbol(pWindowNumber));
                 }
                 else
                 {
-                    this.m_FOVGraphicTracker.Replace(this.pol[pWindowNumber], pPolygon, this.getConeFillSymbol(pWindowNumber) as ESRI.ArcGIS.EngineCore.IGraphicTrackerSymbol);
+                    this.m_FOVGraphicTracker.Replace(this.pol[pWindowNumber], pPolygon, this.getConeFillSymbol(pWindowNumber));
                 }
                 if (this.cont[pWindowNumber] < 0)
                 {
-                    this.cont[pWindowNumber] = this.m_FOVGraphicTracker.Add(pContour, this.getConePointerSymbol() as ESRI.ArcGIS.EngineCore.IGraphicTrackerSymbol);
+                    this.cont[pWindowNumber] = this.m_FOVGraphicTracker.Add(pContour, this.getConePointerSymbol());
                 }
                 else
                 {
@@ -201,7 +201,7 @@ namespace Quaderex.CustomLayers
                 }
                 if (this.poin[pWindowNumber] < 0)
                 {
-                    this.poin[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPointer, this.getConePointerSymbol() as ESRI.ArcGIS.EngineCore.IGraphicTrackerSymbol);
+                    this.poin[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPointer, this.getConePointerSymbol());
                 }
                 else
                 {
@@ -211,7 +211,7 @@ namespace Quaderex.CustomLayers
                 {
                     // Text symbol and label are set only when the label is first added; later
                     // draws just move it.
-                    this.winID[pWindowNumber] = this.m_FOVGraphicTracker.Add(pWindowID, this.getConeFillSymbol(pWindowNumber) as ESRI.ArcGIS.EngineCore.IGraphicTrackerSymbol);
+                    this.winID[pWindowNumber] = this.m_FOVGraphicTracker.Add(pWindowID, this.getConeFillSymbol(pWindowNumber));
                     this.m_FOVGraphicTracker.SetTextSymbol(this.winID[pWindowNumber], this.getWindowIDSymbol(pWindowNumber));
                     this.m_FOVGraphicTracker.SetLabel(this.winID[pWindowNumber], pWindowNumber.ToString());
                 }
@@ -424,14 +424,14 @@ namespace Quaderex.CustomLayers
                 // getConeBorderSymbol reads the same fields.
                 BririTix.Config.GetFovColor("cone", BririTix.ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetViewer(viewerID.ToString()).GetPhoto(), "");
                 ESRI.ArcGIS.Display.IRgbColor color = new ESRI.ArcGIS.Display.RgbColorClass();
-                color.Blue = (int)BririTix.Config.fovB;
-                color.Green = (int)BririTix.Config.fovG;
-                color.Red = (int)BririTix.Config.fovR;
+                color.Blue = BririTix.Config.fovB;
+                color.Green = BririTix.Config.fovG;
+                color.Red = BririTix.Config.fovR;
                 color.UseWindowsDithering = true;
 
                 pSymbol.Style = ESRI.ArcGIS.Display.esriSimpleFillStyle.esriSFSSolid;
                 pSymbol.Color = color;
-                pSymbol.Outline = this.getConeBorderSymbol() as ESRI.ArcGIS.Display.ILineSymbol;
+                pSymbol.Outline = this.getConeBorderSymbol();
 
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(color);
             }

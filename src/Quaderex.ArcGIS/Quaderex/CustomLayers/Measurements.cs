@@ -135,19 +135,14 @@ namespace Quaderex.CustomLayers
                     if (Geometry.GeometryType == esriGeometryType.esriGeometryPolygon)
                     {
                         pSymbol = getPolygonSymbol();
-                        string t = "Length : " + sessionVariable.polygoon.Length;
                     }
                     else if (Geometry.GeometryType == esriGeometryType.esriGeometryPolyline)
                     {
                         pSymbol = getLineSymbol();
-                        string t = "Length : " + sessionVariable.lijn.Length;
                     }
                     else if (Geometry.GeometryType == esriGeometryType.esriGeometryPoint)
                     {
                         pSymbol = getPointSymbol();
-                        string tx = "x : " + sessionVariable.punt.X +
-                                "\ny : " + sessionVariable.punt.Y +
-                                "\nz : " + sessionVariable.punt.Z;
                     }
                     else
                     {
@@ -357,7 +352,7 @@ namespace Quaderex.CustomLayers
 
              // A ring needs at least three points; an area with two or fewer coordinates falls
              // through to the point or line branch.
-             if (((Dictionary<string, object>)properties.GetProperties()).ContainsKey("areaXYZ") && coordinates.Count > 2)
+             if (properties.GetProperties().ContainsKey("areaXYZ") && coordinates.Count > 2)
              {
                  sessionVariable.setMeasureType("polygon");
                  DrawPolygon(properties);
@@ -475,7 +470,7 @@ namespace Quaderex.CustomLayers
              // the first. Example: 4 points give 3 segments here and 4 after closing.
              for (int i = 0; i <= points.Count - 2; i++)
              {
-                 ring.AddSegment(CreateLine(points[i], points[i + 1]) as ISegment, ref missing, ref missing);
+                 ring.AddSegment(CreateLine(points[i], points[i + 1]), ref missing, ref missing);
 
              }
              ring.Close();
@@ -515,19 +510,19 @@ namespace Quaderex.CustomLayers
 
              // build path using segments
              ISegmentCollection path = new PathClass();
-             object Missing = Type.Missing;
+             object missing = Type.Missing;
              for (int i = 1; i < points.Count; i++)
              {
                  ILine line = new LineClass();
                  line.PutCoords(points[i - 1], points[i]);
 
-                 path.AddSegment(line as ISegment, ref Missing, ref Missing);
+                 path.AddSegment(line, ref missing, ref missing);
              }
 
              // build polyline from path
              IGeometryCollection newPolyline = new PolylineClass();
 
-             newPolyline.AddGeometry(path as IGeometry, ref Missing, ref Missing);
+             newPolyline.AddGeometry(path as IGeometry, ref missing, ref missing);
 
              return newPolyline as IGeometry;
          }

@@ -202,7 +202,7 @@ namespace Quaderex.CustomLayers
                 {
 
                     pTransDisplayFilter.Transparency = 255; // Transparency requires a short.
-                    m_Display.Filter = (IDisplayFilter)pTransDisplayFilter;
+                    m_Display.Filter = pTransDisplayFilter;
 
                     for (Int32 i = 0; i < positions.Count; i++)
                     {
@@ -213,7 +213,7 @@ namespace Quaderex.CustomLayers
                 else if (dblMapScale > 501 && dblMapScale <= 50001)
                 {
                     pTransDisplayFilter.Transparency = 126; // Transparency requires a short.
-                    m_Display.Filter = (IDisplayFilter)pTransDisplayFilter;
+                    m_Display.Filter = pTransDisplayFilter;
 
                     for (Int32 i = 0; i < coverage.Count; i++)
                     {
@@ -244,14 +244,14 @@ namespace Quaderex.CustomLayers
                 Config.GetFovColor("punt", photolijst, null);
 
                 IRgbColor rgbColor = new RgbColorClass();
-                rgbColor.Blue = (int)Config.fovB;
-                rgbColor.Red = (int)Config.fovR;
-                rgbColor.Green = (int)Config.fovG;
+                rgbColor.Blue = Config.fovB;
+                rgbColor.Red = Config.fovR;
+                rgbColor.Green = Config.fovG;
 
-                ((ISimpleMarkerSymbol)cms).Style = esriSimpleMarkerStyle.esriSMSCircle;
+                cms.Style = esriSimpleMarkerStyle.esriSMSCircle;
                
-                ((ISimpleMarkerSymbol)cms).Color = rgbColor;
-                ((ISimpleMarkerSymbol)cms).Size = 8;
+                cms.Color = rgbColor;
+                cms.Size = 8;
                 Marshal.ReleaseComObject(rgbColor);
             }
             catch (Exception x)
@@ -278,9 +278,9 @@ namespace Quaderex.CustomLayers
                 Config.GetFovColor("lijn", null, kleur);
 
                 IRgbColor rgbColor = new RgbColorClass();
-                rgbColor.Blue = (int)Config.fovB;
-                rgbColor.Red = (int)Config.fovR;
-                rgbColor.Green = (int)Config.fovG;
+                rgbColor.Blue = Config.fovB;
+                rgbColor.Red = Config.fovR;
+                rgbColor.Green = Config.fovG;
                 rgbColor.Transparency = 126;
 
                 lms.Style = esriSimpleLineStyle.esriSLSSolid;
@@ -340,7 +340,6 @@ namespace Quaderex.CustomLayers
                             {
                                 IPointCollection pPointCollection = new PolylineClass();
                                 object missing = Type.Missing;
-                                Int32 punttellertje = 0;
                                 foreach (Coordinate c in l2)
                                 {
                                     IPoint pt = MakePoint(c.x, c.y, oSrs);
@@ -350,7 +349,6 @@ namespace Quaderex.CustomLayers
                                     }
 
                                     pPointCollection.AddPoint(pt, ref missing, ref missing);
-                                    punttellertje++;
                                 }
 
                                 IPolyline pNewGeometry = (IPolyline)pPointCollection;
