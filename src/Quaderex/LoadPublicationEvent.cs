@@ -91,11 +91,11 @@ namespace Quaderex {
             Dictionary<string, object> eventObject = (Dictionary<string, object>)eventArray[0];
             // A missing "fault" key throws KeyNotFoundException. A null value is handled by the
             // check below, but a non-dictionary value throws InvalidCastException.
-            Dictionary<string, object> propertysObject = (Dictionary<string, object>)eventObject["fault"];
-            if(propertysObject == null) {
+            Dictionary<string, object> faultObject = (Dictionary<string, object>)eventObject["fault"];
+            if(faultObject == null) {
                 return null;
             }
-            return new Fault(propertysObject);
+            return new Fault(faultObject);
         }
     }
 }

@@ -111,12 +111,12 @@ namespace Quaderex {
             Dictionary<string, object> eventObject = (Dictionary<string, object>)eventArray[0];
             // A missing "fault" key throws KeyNotFoundException, while an explicit null value
             // returns null from this method.
-            Dictionary<string, object> propertysObject = (Dictionary<string, object>)eventObject["fault"];
-            if(propertysObject == null) {
+            Dictionary<string, object> faultObject = (Dictionary<string, object>)eventObject["fault"];
+            if(faultObject == null) {
                 return null;
             }
             // A new Fault is created on every call, wrapping the same dictionary.
-            return new Fault(propertysObject);
+            return new Fault(faultObject);
         }
     }
 }

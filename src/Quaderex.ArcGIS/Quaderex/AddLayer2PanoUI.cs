@@ -27,9 +27,9 @@ namespace Quaderex
     {
         private IContainer components;
         private System.Windows.Forms.Button cancelButton;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button overlayButton;
         private ComboBox overlayComboBox;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label layerLabel;
 
         #region form initialization
 
@@ -46,9 +46,9 @@ namespace Quaderex
         {
             System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(AddLayer2PanoUI));
             this.cancelButton = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.overlayButton = new System.Windows.Forms.Button();
             this.overlayComboBox = new System.Windows.Forms.ComboBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.layerLabel = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
             // cancelButton
@@ -65,18 +65,18 @@ namespace Quaderex
             this.cancelButton.UseVisualStyleBackColor = true;
             this.cancelButton.Click += new System.EventHandler(this.CancelButtonClick);
             // 
-            // button1
+            // overlayButton
             // 
-            this.button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
-            this.button1.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.button1.Location = new System.Drawing.Point(191, 46);
-            this.button1.Margin = new System.Windows.Forms.Padding(2, 1, 2, 1);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(78, 27);
-            this.button1.TabIndex = 2;
-            this.button1.Text = "Overlay";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.Button1Click);
+            this.overlayButton.FlatStyle = System.Windows.Forms.FlatStyle.System;
+            this.overlayButton.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.overlayButton.Location = new System.Drawing.Point(191, 46);
+            this.overlayButton.Margin = new System.Windows.Forms.Padding(2, 1, 2, 1);
+            this.overlayButton.Name = "overlayButton";
+            this.overlayButton.Size = new System.Drawing.Size(78, 27);
+            this.overlayButton.TabIndex = 2;
+            this.overlayButton.Text = "Overlay";
+            this.overlayButton.UseVisualStyleBackColor = true;
+            this.overlayButton.Click += new System.EventHandler(this.OverlayButtonClick);
             // 
             // overlayComboBox
             // 
@@ -88,28 +88,28 @@ namespace Quaderex
             this.overlayComboBox.TabIndex = 1;
             this.overlayComboBox.Text = "Layer list...";
             // 
-            // label2
+            // layerLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label2.Location = new System.Drawing.Point(5, 14);
-            this.label2.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(119, 13);
-            this.label2.TabIndex = 6;
-            this.label2.Text = "Select the layer to display on the mobile mapping views.";
+            this.layerLabel.AutoSize = true;
+            this.layerLabel.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.layerLabel.Location = new System.Drawing.Point(5, 14);
+            this.layerLabel.Margin = new System.Windows.Forms.Padding(2, 0, 2, 0);
+            this.layerLabel.Name = "layerLabel";
+            this.layerLabel.Size = new System.Drawing.Size(119, 13);
+            this.layerLabel.TabIndex = 6;
+            this.layerLabel.Text = "Select the layer to display on the mobile mapping views.";
             // 
             // AddLayer2PanoUI
             // 
-            this.AcceptButton = this.button1;
+            this.AcceptButton = this.overlayButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cancelButton;
             this.ClientSize = new System.Drawing.Size(348, 84);
             this.Controls.Add(this.cancelButton);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.overlayButton);
             this.Controls.Add(this.overlayComboBox);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this.layerLabel);
             this.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -187,9 +187,9 @@ namespace Quaderex
         #region Private UI events
 
         //overlay button
-        private void Button1Click(object sender, EventArgs e)
+        private void OverlayButtonClick(object sender, EventArgs e)
         {
-            Logger.Info("AddLayer2PanoUI Button1Click Begin");
+            Logger.Info("AddLayer2PanoUI OverlayButtonClick Begin");
             // The combo is editable and starts with the text "Layer list...", so an item must
             // actually be selected. The layer is then looked up by the displayed Text.
             if (overlayComboBox.SelectedIndex > -1)
@@ -210,7 +210,7 @@ namespace Quaderex
                 MessageBox.Show(ArcGISCommon.ArcMapWindow, "No layer selected, please select a layer from the list.", "Overlay layer",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
-            Logger.Info("AddLayer2PanoUI Button1Click End");
+            Logger.Info("AddLayer2PanoUI OverlayButtonClick End");
         }
 
         //cancel button
@@ -800,11 +800,11 @@ namespace Quaderex
                     if (ims != null)
                     {
                         //use a larger SimpleMarkerSymbol
-                        int markerSymbol = System.Convert.ToInt32(ims.Size) + 4;
-                        layerInfo.Size = markerSymbol;
+                        int markerSize = System.Convert.ToInt32(ims.Size) + 4;
+                        layerInfo.Size = markerSize;
                         Image image = new Bitmap(32, 32);
                         Graphics g = Graphics.FromImage(image);
-                        Rectangle rect = new Rectangle(16 - markerSymbol / 2, 16 - markerSymbol / 2, markerSymbol, markerSymbol);
+                        Rectangle rect = new Rectangle(16 - markerSize / 2, 16 - markerSize / 2, markerSize, markerSize);
                         IRgbColor color = (IRgbColor)ims.Color;
                         System.Drawing.Brush br = null;
                         // A marker with no colour is drawn black, and InnerColor is recorded as 0.

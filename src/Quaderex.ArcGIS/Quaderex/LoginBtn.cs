@@ -43,10 +43,10 @@ namespace Quaderex
         {
         }
 
-        protected override void Dispose(bool __p1)
+        protected override void Dispose(bool disposing)
         {
             Logger.Info("LoginBtn Dispose Begin");
-            base.Dispose(__p1);
+            base.Dispose(disposing);
             Logger.Info("LoginBtn Dispose End");
         }
     }}

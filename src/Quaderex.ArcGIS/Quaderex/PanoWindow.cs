@@ -483,8 +483,8 @@ namespace Quaderex
             // means there is nothing to aim at, so the pan is left unchanged.
             if (clickX != double.NegativeInfinity && clickY != double.NegativeInfinity)
             {
-                string photoId = e.GetViewerId();
-                PanoramaPhoto photo = owc.GetPanorama().GetViewer(photoId).GetPhoto();
+                string viewerId = e.GetViewerId();
+                PanoramaPhoto photo = owc.GetPanorama().GetViewer(viewerId).GetPhoto();
                 Config.GetFovColor("cone", photo, "");
                 // Returning here comes before the reset below, so the click stays pending for the
                 // next photo change.
@@ -507,7 +507,7 @@ namespace Quaderex
                 // in (-90, 270].
                 double cdir = 90.0 - ((Math.Atan2(distY, distX) * 180.0) / Math.PI);
 
-                owc.GetPanorama().GetViewer(photoId).SetPan(cdir);
+                owc.GetPanorama().GetViewer(viewerId).SetPan(cdir);
 
 
                 // The pending click is cleared after one use, so later photo changes in any viewer

@@ -39,10 +39,10 @@ namespace Quaderex.CustomLayers
         /// Tracker graphic ids per viewer, indexed by the viewer id itself; -1 means no graphic
         /// yet. Ids must be 0 to 4 to fit.
         /// </summary>
-        private int[] pol = new int[5];
-        private int[] cont = new int[5];
-        private int[] poin = new int[5];
-        private int[] winID = new int[5];
+        private int[] polygonGraphics = new int[5];
+        private int[] contourGraphics = new int[5];
+        private int[] pointerGraphics = new int[5];
+        private int[] labelGraphics = new int[5];
 
         /// <summary>
         /// Indexed by id minus one, so only ids 1 to 4 fit here.
@@ -54,12 +54,12 @@ namespace Quaderex.CustomLayers
             this.m_FOVGraphicTracker = new ESRI.ArcGIS.EngineCore.GraphicTrackerClass();
             // Every slot starts empty so the first DrawFov adds graphics rather than replacing
             // them.
-            for (int i = 0; i < this.pol.Length; i++ )
+            for (int i = 0; i < this.polygonGraphics.Length; i++ )
             {
-                this.pol[i] = -1;
-                this.cont[i] = -1;
-                this.poin[i] = -1;
-                this.winID[i] = -1;
+                this.polygonGraphics[i] = -1;
+                this.contourGraphics[i] = -1;
+                this.pointerGraphics[i] = -1;
+                this.labelGraphics[i] = -1;
             }
         }
 
@@ -145,12 +145,12 @@ namespace Quaderex.CustomLayers
             // Slots are reset after RemoveAll so later draws add new graphics instead of touching
             // removed ids.
             this.m_FOVGraphicTracker.RemoveAll();
-            for (int i = 0; i < this.pol.Length; i++ )
+            for (int i = 0; i < this.polygonGraphics.Length; i++ )
             {
-                this.pol[i] = -1;
-                this.poin[i] = -1;
-                this.winID[i] = -1;
-                this.cont[i] = -1;
+                this.polygonGraphics[i] = -1;
+                this.pointerGraphics[i] = -1;
+                this.labelGraphics[i] = -1;
+                this.contourGraphics[i] = -1;
             }
 
             BririTix.Logger.Info("FOV - ClearFOVs End");
@@ -161,14 +161,14 @@ namespace Quaderex.CustomLayers
             BririTix.Logger.Info("FOV - ClearFOVs Begin");
             // pWindowNumber is the viewer id, used directly as the slot index. Resetting each slot
             // to -1 makes the next DrawFov add the graphic again.
-            this.m_FOVGraphicTracker.Remove(this.pol[pWindowNumber]);
-            this.pol[pWindowNumber] = -1;
-            this.m_FOVGraphicTracker.Remove(this.poin[pWindowNumber]);
-            this.poin[pWindowNumber] = -1;
-            this.m_FOVGraphicTracker.Remove(this.winID[pWindowNumber]);
-            this.winID[pWindowNumber] = -1;
-            this.m_FOVGraphicTracker.Remove(this.cont[pWindowNumber]);
-            this.cont[pWindowNumber] = -1;
+            this.m_FOVGraphicTracker.Remove(this.polygonGraphics[pWindowNumber]);
+            this.polygonGraphics[pWindowNumber] = -1;
+            this.m_FOVGraphicTracker.Remove(this.pointerGraphics[pWindowNumber]);
+            this.pointerGraphics[pWindowNumber] = -1;
+            this.m_FOVGraphicTracker.Remove(this.labelGraphics[pWindowNumber]);
+            this.labelGraphics[pWindowNumber] = -1;
+            this.m_FOVGraphicTracker.Remove(this.contourGraphics[pWindowNumber]);
+            this.contourGraphics[pWindowNumber] = -1;
 
             BririTix.Logger.Info("FOV - ClearFOVs End");
         }
@@ -183,41 +183,41 @@ namespace Quaderex.CustomLayers
                 // The fill is replaced with a freshly built symbol on every draw, so a changed
                 // cone color shows up; contour, pointer and label keep the symbol they were added
                 // with and only move.
-                if (this.pol[pWindowNumber] < 0)
+                if (this.polygonGraphics[pWindowNumber] < 0)
                 {
-                    this.pol[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPolygon, this.getConeFillSymbol(pWindowNumber));
+                    this.polygonGraphics[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPolygon, this.getConeFillSymbol(pWindowNumber));
                 }
                 else
                 {
-                    this.m_FOVGraphicTracker.Replace(this.pol[pWindowNumber], pPolygon, this.getConeFillSymbol(pWindowNumber));
+                    this.m_FOVGraphicTracker.Replace(this.polygonGraphics[pWindowNumber], pPolygon, this.getConeFillSymbol(pWindowNumber));
                 }
-                if (this.cont[pWindowNumber] < 0)
+                if (this.contourGraphics[pWindowNumber] < 0)
                 {
-                    this.cont[pWindowNumber] = this.m_FOVGraphicTracker.Add(pContour, this.getConePointerSymbol());
+                    this.contourGraphics[pWindowNumber] = this.m_FOVGraphicTracker.Add(pContour, this.getConePointerSymbol());
                 }
                 else
                 {
-                    this.m_FOVGraphicTracker.SetGeometry(this.cont[pWindowNumber], pContour);
+                    this.m_FOVGraphicTracker.SetGeometry(this.contourGraphics[pWindowNumber], pContour);
                 }
-                if (this.poin[pWindowNumber] < 0)
+                if (this.pointerGraphics[pWindowNumber] < 0)
                 {
-                    this.poin[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPointer, this.getConePointerSymbol());
+                    this.pointerGraphics[pWindowNumber] = this.m_FOVGraphicTracker.Add(pPointer, this.getConePointerSymbol());
                 }
                 else
                 {
-                    this.m_FOVGraphicTracker.SetGeometry(this.poin[pWindowNumber], pPointer);
+                    this.m_FOVGraphicTracker.SetGeometry(this.pointerGraphics[pWindowNumber], pPointer);
                 }
-                if (this.winID[pWindowNumber] < 0)
+                if (this.labelGraphics[pWindowNumber] < 0)
                 {
                     // Text symbol and label are set only when the label is first added; later
                     // draws just move it.
-                    this.winID[pWindowNumber] = this.m_FOVGraphicTracker.Add(pWindowID, this.getConeFillSymbol(pWindowNumber));
-                    this.m_FOVGraphicTracker.SetTextSymbol(this.winID[pWindowNumber], this.getWindowIDSymbol(pWindowNumber));
-                    this.m_FOVGraphicTracker.SetLabel(this.winID[pWindowNumber], pWindowNumber.ToString());
+                    this.labelGraphics[pWindowNumber] = this.m_FOVGraphicTracker.Add(pWindowID, this.getConeFillSymbol(pWindowNumber));
+                    this.m_FOVGraphicTracker.SetTextSymbol(this.labelGraphics[pWindowNumber], this.getWindowIDSymbol(pWindowNumber));
+                    this.m_FOVGraphicTracker.SetLabel(this.labelGraphics[pWindowNumber], pWindowNumber.ToString());
                 }
                 else
                 {
-                    this.m_FOVGraphicTracker.SetGeometry(this.winID[pWindowNumber], pWindowID);
+                    this.m_FOVGraphicTracker.SetGeometry(this.labelGraphics[pWindowNumber], pWindowID);
                 }
             }
             catch (Exception ex)

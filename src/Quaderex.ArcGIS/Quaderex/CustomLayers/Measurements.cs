@@ -19,7 +19,7 @@ namespace Quaderex.CustomLayers
     /// </summary>
     class Measurements:IDisposable
     {
-        #region FOV members
+        #region Measurement members
         /// <summary>
         /// The map the tracker was last initialized on; Draw compares it with the current focus map
         /// to detect a switch of map.
@@ -37,7 +37,7 @@ namespace Quaderex.CustomLayers
         /// Tracker id of the drawn graphic. -1 means nothing is drawn, which makes DrawMeasurement
         /// add a new graphic instead of updating one.
         /// </summary>
-        private int theID = -1;
+        private int graphicID = -1;
 
         #endregion
 
@@ -97,7 +97,7 @@ namespace Quaderex.CustomLayers
             BririTix.Logger.Info("Measurements - ClearFOVs Begin");
 
             m_MeasuresGraphicTracker.RemoveAll();
-            theID = -1;
+            graphicID = -1;
 
             
             BririTix.Logger.Info("Measurements - ClearFOVs End");
@@ -125,7 +125,7 @@ namespace Quaderex.CustomLayers
             {
                 // GeometryType is only updated after a successful Add, so this compares against
                 // the type of the graphic currently on the tracker.
-                if (theID == -1 || GeometryType != Geometry.GeometryType)
+                if (graphicID == -1 || GeometryType != Geometry.GeometryType)
                 {
                     #region Create symbol
 
@@ -159,7 +159,7 @@ namespace Quaderex.CustomLayers
                             // Clearing first keeps at most one graphic on the tracker; Add then
                             // gives the new id.
                             ClearMeasurements();
-                            theID = m_MeasuresGraphicTracker.Add(Geometry, pSymbol);
+                            graphicID = m_MeasuresGraphicTracker.Add(Geometry, pSymbol);
 
                             // Label text is RGB 200,15,15, a dark red, at size 8.
                             IRgbColor col = new RgbColor();
@@ -169,20 +169,20 @@ namespace Quaderex.CustomLayers
                             ISimpleTextSymbol txsym = new TextSymbol();
                             txsym.Color = col;
                             txsym.Size = 8;
-                            m_MeasuresGraphicTracker.SetTextSymbol(theID, txsym);
+                            m_MeasuresGraphicTracker.SetTextSymbol(graphicID, txsym);
 
                             GeometryType = Geometry.GeometryType;
                         }
                         // With an unsupported type and no earlier graphic the id is still -1, so
                         // no transparency is set.
-                        if (theID != -1)
+                        if (graphicID != -1)
                         {
-                            m_MeasuresGraphicTracker.SetTransparency(theID, 255);
+                            m_MeasuresGraphicTracker.SetTransparency(graphicID, 255);
                         }
                     
                 }
                 else
-                    m_MeasuresGraphicTracker.SetGeometry(theID, Geometry);
+                    m_MeasuresGraphicTracker.SetGeometry(graphicID, Geometry);
             }
             catch (Exception ex)
             {
@@ -356,7 +356,7 @@ namespace Quaderex.CustomLayers
              {
                  sessionVariable.setMeasureType("polygon");
                  DrawPolygon(properties);
-                 ProyectGeometry();
+                 ProjectGeometry();
                  Draw();
                  return;
              }
@@ -378,7 +378,7 @@ namespace Quaderex.CustomLayers
                  // projection below applies to it too.
                  sessionVariable.punt = Geometry as IPoint;
 
-                 ProyectGeometry();
+                 ProjectGeometry();
                  Draw();
                  return;
              }
@@ -425,10 +425,10 @@ namespace Quaderex.CustomLayers
 
              // The session variable refers to this same polyline, so it is projected together with
              // Geometry.
-             this.Geometry = CreateMultipartPolyline(points);
+             this.Geometry = CreatePolyline(points);
 
              sessionVariable.lijn = Geometry as IPolyline;
-             ProyectGeometry();
+             ProjectGeometry();
              Draw();
          }
 
@@ -505,7 +505,7 @@ namespace Quaderex.CustomLayers
          /// Builds a polyline with a single path that joins the points in order. n points give n-1
          /// segments, e.g. 3 points give 2.
          /// </summary>
-         private IGeometry CreateMultipartPolyline(IList<ESRI.ArcGIS.Geometry.IPoint> points)
+         private IGeometry CreatePolyline(IList<ESRI.ArcGIS.Geometry.IPoint> points)
          {
 
              // build path using segments
@@ -532,7 +532,7 @@ namespace Quaderex.CustomLayers
          /// that source reference to transform them in place to the map's reference. When the map
          /// has no spatial reference, the geometry stays in the panorama CRS.
          /// </summary>
-         private void ProyectGeometry()
+         private void ProjectGeometry()
          {
              this.Geometry.SpatialReference = BririTix.ArcGISCommon.QuaderexPanoControl.OrbitCRS;
 

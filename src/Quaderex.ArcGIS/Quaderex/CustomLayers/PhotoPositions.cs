@@ -235,13 +235,13 @@ namespace Quaderex.CustomLayers
             Logger.Info("DrawPositions End");
         }
 
-        private IMarkerSymbol getPointSymbol(PanoramaPhoto photolijst)
+        private IMarkerSymbol getPointSymbol(PanoramaPhoto photo)
         {
             Logger.Info("getStartSymbol Begin");
             SimpleMarkerSymbolClass cms = new SimpleMarkerSymbolClass();
             try
             {
-                Config.GetFovColor("punt", photolijst, null);
+                Config.GetFovColor("punt", photo, null);
 
                 IRgbColor rgbColor = new RgbColorClass();
                 rgbColor.Blue = Config.fovB;
@@ -266,7 +266,7 @@ namespace Quaderex.CustomLayers
             return pointSymbol;
         }
 
-        private SimpleLineSymbolClass getLineSymbol(string kleur)
+        private SimpleLineSymbolClass getLineSymbol(string labelName)
         {
             Logger.Info("getStartSymbol Begin");
             SimpleLineSymbolClass lms = new SimpleLineSymbolClass();
@@ -275,7 +275,7 @@ namespace Quaderex.CustomLayers
 
 
 
-                Config.GetFovColor("lijn", null, kleur);
+                Config.GetFovColor("lijn", null, labelName);
 
                 IRgbColor rgbColor = new RgbColorClass();
                 rgbColor.Blue = Config.fovB;
@@ -331,16 +331,16 @@ namespace Quaderex.CustomLayers
 
                     ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                     ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
-                    foreach (PanoramaCoverage photolijst in l) // Loop through List with foreach
+                    foreach (PanoramaCoverage panoramaCoverage in l) // Loop through List with foreach
                     {
-                        if ((ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelUse(photolijst.LabelName)))
+                        if ((ArcGISCommon.QuaderexPanoControl.OrbitWebClient.GetPanorama().GetProjectLabelUse(panoramaCoverage.LabelName)))
                         {
-                            Logger.Debug("Coverage: " + photolijst.Paths);
-                            foreach (List<Coordinate> l2 in photolijst.Paths)
+                            Logger.Debug("Coverage: " + panoramaCoverage.Paths);
+                            foreach (List<Coordinate> path in panoramaCoverage.Paths)
                             {
                                 IPointCollection pPointCollection = new PolylineClass();
                                 object missing = Type.Missing;
-                                foreach (Coordinate c in l2)
+                                foreach (Coordinate c in path)
                                 {
                                     IPoint pt = MakePoint(c.x, c.y, oSrs);
                                     if ((arcSrs != null) && (arcSrs != oSrs))
@@ -353,7 +353,7 @@ namespace Quaderex.CustomLayers
 
                                 IPolyline pNewGeometry = (IPolyline)pPointCollection;
                                 coverage.Add(pNewGeometry);
-                                coveragecolor.Add(photolijst.LabelName);
+                                coveragecolor.Add(panoramaCoverage.LabelName);
                             }
                         }
                     }
@@ -416,14 +416,14 @@ namespace Quaderex.CustomLayers
                     ISpatialReference oSrs = ArcGISCommon.QuaderexPanoControl.OrbitCRS;
                     ISpatialReference arcSrs = ArcGISCommon.GetArcMapSpatialReference(false);
 
-                    foreach (PanoramaPhoto photolijst in l) // Loop through List with foreach
+                    foreach (PanoramaPhoto photo in l) // Loop through List with foreach
                     {
-                        Logger.Debug("Photo: " + photolijst.PhotoId);
+                        Logger.Debug("Photo: " + photo.PhotoId);
 
                         IPoint pt = new PointClass();
-                        pt.X = photolijst.Location.x;
-                        pt.Y = photolijst.Location.y;
-                        pt.Z = photolijst.Location.z;
+                        pt.X = photo.Location.x;
+                        pt.Y = photo.Location.y;
+                        pt.Z = photo.Location.z;
                         pt.SpatialReference = oSrs;
 
                         if ((arcSrs != null) && (arcSrs != oSrs))
@@ -432,7 +432,7 @@ namespace Quaderex.CustomLayers
                         }
 
                         positions.Add(pt);
-                        positionscolor.Add(photolijst);
+                        positionscolor.Add(photo);
                     }
 
                     Logger.Debug("Number of positions to draw: " + positions.Count);
