@@ -87,7 +87,7 @@ namespace BririTix
                 else
                 {
                     UID uid = new ESRI.ArcGIS.esriSystem.UIDClass();
-                    uid.Value = "Quaderex_GeoSpatial_Technologies_Quaderex_PanoWindow";
+                    uid.Value = ThisAddIn.IDs.PanoWindow;
                     IDockableWindow dw = Quaderex.ArcMap.DockableWindowManager.GetDockableWindow(uid);
                     // Show is called only when the window is hidden. The window is returned in
                     // both cases, and Show(false) leaves a hidden window hidden.
